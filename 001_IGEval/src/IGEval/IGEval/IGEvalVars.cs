@@ -1,0 +1,8 @@
+namespace IGEval
+{
+    public enum IGEvalControlScheme
+    {
+        ControlSchemeShoulderButtons = 1,
+        ControlSchemeDPad = 2
+    }
+}
