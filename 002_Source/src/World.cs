@@ -156,14 +156,12 @@ namespace Ikaroids
                 device,
                 device.PresentationParameters.BackBufferWidth,
                 device.PresentationParameters.BackBufferHeight,
-                1, SurfaceFormat.Color,
-                device.PresentationParameters.MultiSampleType,
-                device.PresentationParameters.MultiSampleQuality);
+                false, SurfaceFormat.Color,
+                DepthFormat.None,
+                device.PresentationParameters.MultiSampleCount,
+                RenderTargetUsage.DiscardContents);
 
-            postprocessTexture = new Texture2D(device, postprocessRenderTarget.Width, 
-                                                        postprocessRenderTarget.Height,
-                                                        1, TextureUsage.None,
-                                                        postprocessRenderTarget.Format);
+            postprocessTexture = postprocessRenderTarget;
 
             postprocessEffect = parameters.game.Content.Load<Effect>("effects/DarkMatter");
 
@@ -183,6 +181,7 @@ namespace Ikaroids
                 MediaPlayer.Stop();
             }
 
+            entityManager.stopPhysicsThreads();
             Content.Unload();
             GC.Collect();
 
@@ -199,9 +198,8 @@ namespace Ikaroids
         {
             Viewport oldViewport = game.GraphicsDevice.Viewport;
             GraphicsDevice device = parameters.game.GraphicsDevice;
-            RenderTarget2D backBuffer = (RenderTarget2D)device.GetRenderTarget(0);
 
-            device.SetRenderTarget(0, postprocessRenderTarget);
+            device.SetRenderTarget(postprocessRenderTarget);
             device.Clear(Color.Black);
 
             for (int i = 0; i < cameras.Length; i++)
@@ -212,7 +210,7 @@ namespace Ikaroids
                 activeWorldLayer.Draw(spriteBatch, gameTime, cameras[i]);
 
                 // Refresh sprite batch with this camera's position
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None, cameras[i].getTransformMatrix());
+                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null, null, cameras[i].getTransformMatrix());
 
                 // Draw the particles
                 particleManager.Draw(spriteBatch, gameTime);
@@ -222,10 +220,10 @@ namespace Ikaroids
                 spriteBatch.End();
             }
 
-            device.SetRenderTarget(0, backBuffer);
+            device.SetRenderTarget(null);
 
             // Cast render target to texture
-            postprocessTexture = postprocessRenderTarget.GetTexture();
+            postprocessTexture = postprocessRenderTarget;
 
             // Set the area to apply the dark mater effect to - this is between the centers of the
             // player ships - the main full screen texture is overlaid with a red boarder.
@@ -256,13 +254,9 @@ namespace Ikaroids
 
             postprocessEffect.Parameters["effectRectangle"].SetValue(effectRectangle);
 
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
-            postprocessEffect.Begin();
-            postprocessEffect.CurrentTechnique.Passes[0].Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque, null, null, null, postprocessEffect);
             spriteBatch.Draw(postprocessTexture, Vector2.Zero, Color.White);
             spriteBatch.End();
-            postprocessEffect.CurrentTechnique.Passes[0].End();
-            postprocessEffect.End();
 
             game.GraphicsDevice.Viewport = oldViewport;
         }
@@ -277,7 +271,7 @@ namespace Ikaroids
                     if (parameters.canJumpOut)
                     {
                         parameters.playerParameters[player].gameOver = true;
-                        Entity ship = entityManager.entityByType[(int)EntityType.ENEMY_PLAYER][player];
+                        Entity ship = entityManager.entityByType[(int)EntityType.PlayerShip][player];
                         ship.addBehaviour(new BehaviourPlayerJumpOut(ship));
                     }
                 }
@@ -288,7 +282,7 @@ namespace Ikaroids
                 if (parameters.autoJumpTimer == 0)
                 {
                     parameters.playerParameters[player].gameOver = true;
-                    Entity ship = entityManager.entityByType[(int)EntityType.ENEMY_PLAYER][player];
+                    Entity ship = entityManager.entityByType[(int)EntityType.PlayerShip][player];
                     ship.addBehaviour(new BehaviourPlayerJumpOut(ship));
                 }
             }
@@ -304,7 +298,7 @@ namespace Ikaroids
             GameTime stageTime;
             if (timeMultiplier != 1.0f)
             {
-                stageTime = new GameTime(gameTime.TotalRealTime, gameTime.ElapsedRealTime, new TimeSpan((long)(gameTime.TotalGameTime.Ticks * timeMultiplier)), new TimeSpan((long)(gameTime.ElapsedGameTime.Ticks * timeMultiplier)));
+                stageTime = new GameTime(new TimeSpan((long)(gameTime.TotalGameTime.Ticks * timeMultiplier)), new TimeSpan((long)(gameTime.ElapsedGameTime.Ticks * timeMultiplier)));
             }
             else
             {
@@ -492,9 +486,9 @@ namespace Ikaroids
         {
             for (int i = 0; i < parameters.persistent.players; i++)
             {
-                if (entityManager.entityByType[(int)EntityType.ENEMY_PLAYER][i].getEnergy() >= 0)
+                if (entityManager.entityByType[(int)EntityType.PlayerShip][i].getEnergy() >= 0)
                 {
-                    Vector2 playerPos = entityManager.entityByType[(int)EntityType.ENEMY_PLAYER][i].getPosition();
+                    Vector2 playerPos = entityManager.entityByType[(int)EntityType.PlayerShip][i].getPosition();
                     TRectangleF cameraViewport = cameras[i].getVisibleRectangle();
 
                     Vector2 movementNeeded = new Vector2(0,0);

@@ -217,7 +217,7 @@ namespace Ikaroids
                     {
                         string name = prototypeNode.Attributes["name"] != null ? prototypeNode.Attributes["name"].InnerText : "";
 
-                        if (name.Length > 0 && !world.getEntityManager().getPrototypeList().containsWave("waveName"))
+                        if (name.Length > 0 && !world.getEntityManager().getPrototypeList().containsWave(name))
                         {
                             for (int j = 0; j < prototypeNode.ChildNodes.Count; j++)
                             {
@@ -533,7 +533,7 @@ namespace Ikaroids
         /// <param name="parameters">Global game parameters.</param>
         public static void checkWorldIntegrity(World world, GameParameters parameters)
         {
-            EntityPrototypeList prototypeList = world.getEntityManager().getPrototypeList();
+            PrototypeManager prototypeList = world.getEntityManager().getPrototypeList();
             EventManager eventManager = world.getEventManager();
 
             for (int i = 0; i < eventManager.GetEventCount(); i++)

@@ -396,25 +396,15 @@ namespace Ikaroids
         public void resetRenderState()
         {
 
-            ScreenManager.GraphicsDevice.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
-            ScreenManager.GraphicsDevice.RenderState.DepthBufferEnable = false;
-            ScreenManager.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-            ScreenManager.GraphicsDevice.RenderState.AlphaBlendOperation = BlendFunction.Add;
-            ScreenManager.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-            ScreenManager.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
-            ScreenManager.GraphicsDevice.RenderState.SeparateAlphaBlendEnabled = false;
-            ScreenManager.GraphicsDevice.RenderState.AlphaTestEnable = true;
-            ScreenManager.GraphicsDevice.RenderState.AlphaFunction = CompareFunction.Greater;
-            ScreenManager.GraphicsDevice.RenderState.ReferenceAlpha = 0;
-            ScreenManager.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Clamp;
-            ScreenManager.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Clamp;
+            ScreenManager.GraphicsDevice.RasterizerState = RasterizerState.CullCounterClockwise;
+            ScreenManager.GraphicsDevice.DepthStencilState = DepthStencilState.None;
+            ScreenManager.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
+            ScreenManager.GraphicsDevice.SamplerStates[0] = SamplerState.LinearClamp;
 
 
-            ScreenManager.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            ScreenManager.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            ScreenManager.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            ScreenManager.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            ScreenManager.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            ScreenManager.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            ScreenManager.GraphicsDevice.BlendState = BlendState.Opaque;
+            ScreenManager.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
 
 

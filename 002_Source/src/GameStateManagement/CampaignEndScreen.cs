@@ -84,7 +84,7 @@ namespace Ikaroids {
 
         public override void Draw(GameTime gameTime) {
 
-            Color color = new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.White, this.TransitionAlpha);
+            Color color = new Microsoft.Xna.Framework.Color(Microsoft.Xna.Framework.Color.White, this.TransitionAlpha);
 
             SpriteBatch spriteBatch = this.ScreenManager.SpriteBatch;
 

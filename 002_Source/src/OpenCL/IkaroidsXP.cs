@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace Ikaroids
@@ -64,6 +63,11 @@ namespace Ikaroids
         Environment,
         NoCollide
 
+    }
+
+    enum ProjectileDangerRanking
+    {
+        LETHAL = 1
     }
 
     enum ComparisonType

@@ -290,7 +290,7 @@ namespace Ikaroids
 
             this.spriteBatch.Draw(this.blankTexture,
                              new Rectangle(0, 0, viewport.Width, viewport.Height),
-                             new Color(0, 0, 0, (byte)alpha));
+                             new Color((byte)0, (byte)0, (byte)0, (byte)alpha));
 
             this.spriteBatch.End();
         }

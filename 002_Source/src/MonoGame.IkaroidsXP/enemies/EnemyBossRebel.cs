@@ -25,7 +25,7 @@ namespace Ikaroids
             spriteList.Add(newSprite);
             aiPackages.Add(new AIEnemyDriftToPlayer(this));
             dangerRanking = 100;
-            health = 4000;
+            maxHealth = health = 4000;
             rotationSpeed = 0.5f;
             mass = 50;
             scoreRanking = 100000;

@@ -23,7 +23,7 @@ namespace Ikaroids {
 
 				if (parameters.isParameterSet("audio")) {
                     string file = parameters.getParameterAsString("audio");
-                    hudMessage.audioFile = this.gameParams.game.Content.Load<SoundEffect>(@"voice//" + file);
+                    hudMessage.audioFile = this.gameParams.game.Content.Load<SoundEffect>("voice/" + file);
                     
                 }
 

@@ -96,6 +96,7 @@ namespace Ikaroids
             ignoreInPhysicsCollisions = value;
         }
 
+        public Sprite(Texture2D spriteSheet) : this(spriteSheet, 1) { }
         public Sprite(Texture2D spriteSheet, int frames) : this(spriteSheet, frames, 0.8f) { }
         public Sprite(Texture2D spriteSheet, int frames, float depth)
         {

@@ -21,10 +21,10 @@ namespace Ikaroids
             spriteList.Add(new Sprite(
                 manager.parameters.game.Content.Load<Texture2D>("gfx/fx/spawn_fg"), 1, 0.900f));
 
-            spriteList[0].setColor(Color.TransparentWhite);
+            spriteList[0].setColor(Color.Transparent);
             spriteList[0].setScale(0);
             spriteList[0].setRotation((float)(manager.getRandom().NextDouble() * System.Math.PI * 2));
-            spriteList[1].setColor(Color.TransparentWhite);
+            spriteList[1].setColor(Color.Transparent);
             spriteList[1].setScale(0);
             if (initParams != null)
             {

@@ -71,7 +71,7 @@ namespace Ikaroids
 
         public void loadThread()
         {
-            string worldToLoad = parameters.getCurrentCampaign().folderPath + "\\" + parameters.currentStage.file;
+            string worldToLoad = parameters.getCurrentCampaign().folderPath + "/" + parameters.currentStage.file;
             world = WorldManager.loadWorld(ScreenManager.Game,parameters,worldToLoad);
             world.doPrecache();
             loadingFinished = true;

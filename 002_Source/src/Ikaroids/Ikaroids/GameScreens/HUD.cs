@@ -533,9 +533,9 @@ namespace Ikaroids
 				viewport.Y + (viewport.Height / 2));
 
 			// Draw Projectiles (enemies first) - (only draw them if they are off camera)
-			for (int i = 0; i < entityManager.entityByType[(int)EntityType.EnemyProjectile].Count; i++)
+			for (int i = 0; i < entityManager.entityByType[(int)EntityType.EnemyBullet].Count; i++)
 			{
-				currentEntity = entityManager.entityByType[(int)EntityType.EnemyProjectile][i];
+				currentEntity = entityManager.entityByType[(int)EntityType.EnemyBullet][i];
 
 				radarTick.setColor(new Color(1f, 0f, 0f, 0.5f));
 
@@ -588,9 +588,9 @@ namespace Ikaroids
 			
 			// Draw Projectiles (player second - over-drawing enemies at the cost of 
 			// a second 'draw call':
-			for (int i = 0; i < entityManager.entityByType[(int)EntityType.PlayerProjectile].Count; i++)
+			for (int i = 0; i < entityManager.entityByType[(int)EntityType.PlayerBullet].Count; i++)
 			{
-				currentEntity = entityManager.entityByType[(int)EntityType.PlayerProjectile][i];
+				currentEntity = entityManager.entityByType[(int)EntityType.PlayerBullet][i];
 
 				// Only draw stuff off camera.
 				if ((currentEntity.getPosition().X + currentEntity.getBoundingRadius() < visibleRect.X) ||
@@ -644,26 +644,16 @@ namespace Ikaroids
 
 		public void resetRenderState()
 		{
-			screenManager.GraphicsDevice.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
-			screenManager.GraphicsDevice.RenderState.DepthBufferEnable = false;
-			screenManager.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-			screenManager.GraphicsDevice.RenderState.AlphaBlendOperation = BlendFunction.Add;
-			screenManager.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-			screenManager.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
-			screenManager.GraphicsDevice.RenderState.SeparateAlphaBlendEnabled = false;
-			screenManager.GraphicsDevice.RenderState.AlphaTestEnable = true;
-			screenManager.GraphicsDevice.RenderState.AlphaFunction = CompareFunction.Greater;
-			screenManager.GraphicsDevice.RenderState.ReferenceAlpha = 0;
+			screenManager.GraphicsDevice.RasterizerState = RasterizerState.CullCounterClockwise;
+			screenManager.GraphicsDevice.DepthStencilState = DepthStencilState.None;
+			screenManager.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
 
-			screenManager.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Clamp;
-			screenManager.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Clamp;
+			screenManager.GraphicsDevice.SamplerStates[0] = SamplerState.LinearClamp;
 
 			// Re-assert state we change
-			screenManager.GraphicsDevice.RenderState.DepthBufferEnable = true;
-			screenManager.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-			screenManager.GraphicsDevice.RenderState.AlphaTestEnable = false;
-			screenManager.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-			screenManager.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+			screenManager.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+			screenManager.GraphicsDevice.BlendState = BlendState.Opaque;
+			screenManager.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 		}
 
 

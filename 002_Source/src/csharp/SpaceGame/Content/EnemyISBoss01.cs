@@ -28,7 +28,7 @@ namespace Ikaroids
             primaryWeapons.Add(w);
 
             dangerRanking = 100;
-            health = 500;
+            maxHealth = health = 500;
             mass = 100;
             scoreRanking = 500;
 

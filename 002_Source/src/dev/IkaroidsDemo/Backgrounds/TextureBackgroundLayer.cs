@@ -21,7 +21,7 @@ namespace Ikaroids
 
         public override void Draw(SpriteBatch spriteBatch, GameTime gameTime, Camera2D camera)
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, camera.getTransformMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, camera.getTransformMatrix());
 
 
             spriteBatch.Draw(

@@ -74,7 +74,7 @@ namespace Ikaroids
 				{
 					ExitScreen();
 
-					if (parameters.gameType == EGameType.Endurance)
+					if (parameters.gameType == GameType.Campaign)
 					{
 						this.ScreenManager.AddScreen(new SaveSlotScreen(parameters));
 					}

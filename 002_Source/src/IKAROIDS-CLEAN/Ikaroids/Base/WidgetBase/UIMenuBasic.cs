@@ -132,7 +132,7 @@ namespace Ikaroids
             {
                 if (labels.Count > 0)
                 {
-                    labels[currentSelection].setColor(new Color(selectedColor, (float)Math.Abs(Math.Cos(gameTime.TotalRealTime.TotalSeconds * 2))));
+                    labels[currentSelection].setColor(new Color(selectedColor, (float)Math.Abs(Math.Cos(gameTime.TotalGameTime.TotalSeconds * 2))));
                 }
             }
 

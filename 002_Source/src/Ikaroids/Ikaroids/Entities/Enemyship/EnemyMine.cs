@@ -41,12 +41,14 @@ namespace Ikaroids
 			{
 				manager.getFactory().StandardShipExplosion(position, 5, 50);
 				destroy(DamageType.Explosion);
+				shouldGarbage();
 			}
 
 			if (e.getEntityType() == EntityType.Asteroid)
 			{
   				manager.getFactory().StandardShipExplosion(position, 5, 50);
 				destroy(DamageType.Explosion);
+				shouldGarbage();
 			}
 			base.collideWith(e, ownerSprite, targetSprite);
 		}

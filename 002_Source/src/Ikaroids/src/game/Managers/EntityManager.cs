@@ -181,7 +181,7 @@ namespace Ikaroids
                                                   5, 
                                                   (int)absoluteBoundary.Height);
 
-            Microsoft.Xna.Framework.Graphics.Color c = new Microsoft.Xna.Framework.Graphics.Color(0.4f, 0.5f, 1f, 0.4f);
+            Microsoft.Xna.Framework.Color c = new Microsoft.Xna.Framework.Color(0.4f, 0.5f, 1f, 0.4f);
 
             spriteBatch.Draw(borderTexture, borderTop, c);
             spriteBatch.Draw(borderTexture, borderBottom, c);
@@ -299,11 +299,15 @@ namespace Ikaroids
 
         #region Physics
 
+        public void stopPhysicsThreads()
+        {
+            isRunning = false;
+        }
+
         public void updatePhysicsOddEntities()
         {
             System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
 
-            thread.SetProcessorAffinity(new int[] { 3 });
 
             while (isRunning)
             {
@@ -329,7 +333,6 @@ namespace Ikaroids
         {
             System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
 
-            thread.SetProcessorAffinity(new int[] { 4 });
 
             while (isRunning)
             {
@@ -748,11 +751,11 @@ namespace Ikaroids
                     Vector2 velocity = Util.RotationToVector2((float)direction);
                     velocity *= getRandom().Next(300, 500);
 
-                    Particle spark = new Particle(getWorld().getParticleManager(), sparkle, sparkPos, velocity, 0, 0.6);
-                    spark.setHasPhysics(false);
-                    spark.setScale(1.4f);
+                    Particle sparkParticle = new Particle(getWorld().getParticleManager(), sparkle, sparkPos, velocity, 0, 0.6);
+                    sparkParticle.setHasPhysics(false);
+                    sparkParticle.setScale(1.4f);
 
-                    getWorld().getParticleManager().Spawn(spark);
+                    getWorld().getParticleManager().Spawn(sparkParticle);
                 }
             }
         }

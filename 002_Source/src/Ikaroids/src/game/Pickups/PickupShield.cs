@@ -14,7 +14,7 @@ namespace Ikaroids
         public PickupShield(EntityManager manager, ParameterSet initParams) : base(manager, initParams)
         {
             spriteList.Add(new Sprite(manager.parameters.game.Content.Load<Texture2D>("gfx/pickups/shield"), 1));
-            spriteList[0].setColor(new Microsoft.Xna.Framework.Graphics.Color(1f, 1f, 1f, 0.8f));
+            spriteList[0].setColor(new Microsoft.Xna.Framework.Color(1f, 1f, 1f, 0.8f));
 
             entityType = EntityType.Pickup;
 
@@ -78,7 +78,7 @@ namespace Ikaroids
 
             if (shouldDraw)
             {
-                overlaySprite.setColor(new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.White, spriteList[0].getColor().A));
+                overlaySprite.setColor(new Microsoft.Xna.Framework.Color(Microsoft.Xna.Framework.Color.White, spriteList[0].getColor().A));
 
                 overlaySprite.draw(spriteBatch, position);
             }

@@ -18,13 +18,13 @@ namespace Ikaroids
 		public static CampaignInfo[] getCampaignList()
 		{
 			List<CampaignInfo> campaigns = new List<CampaignInfo>();
-			string containerPath = StorageContainer.TitleLocation + "\\campaigns\\";
+			string containerPath = StorageContainer.TitleLocation + "/campaigns/";
             DirectoryInfo info = new DirectoryInfo(containerPath);
 			DirectoryInfo[] dirs = info.GetDirectories();
 
 			for (int i = 0; i < dirs.Length; i++)
 			{
-				if (File.Exists(dirs[i].FullName + "\\campaign.xml"))
+				if (File.Exists(dirs[i].FullName + "/campaign.xml"))
 				{
 					CampaignInfo c = loadCampaignFromFolder(dirs[i].Name);
 
@@ -43,8 +43,8 @@ namespace Ikaroids
 
 		public static CampaignInfo loadCampaignFromFolder(String folder)
 		{
-			String folderPath = StorageContainer.TitleLocation + "\\campaigns\\" + folder;
-			String campaignFile = folderPath + "\\campaign.xml";
+			String folderPath = StorageContainer.TitleLocation + "/campaigns/" + folder;
+			String campaignFile = folderPath + "/campaign.xml";
 
 			CampaignInfo campInfo = new CampaignInfo();
 
