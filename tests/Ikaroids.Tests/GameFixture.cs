@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -45,12 +46,58 @@ namespace Ikaroids
             if (thrown != null) throw new Exception(thrown.Message, thrown);
         }
 
+        // What MonoGame's own loop runs after each frame: the work other threads hand to this one,
+        // such as the loading screen's thread loading content.
+        static readonly MethodInfo runQueuedWork = typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading")
+            .GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
+
         /// <summary>
         /// Lets the game run its loop, screens and all, for a number of frames.
         /// </summary>
         internal void frames(int count)
         {
-            for (int i = 0; i < count; i++) game.RunOneFrame();
+            for (int i = 0; i < count; i++)
+            {
+                game.RunOneFrame();
+                runQueuedWork.Invoke(null, null);
+            }
+        }
+
+        /// <summary>
+        /// Runs the game until a screen of this kind is on top and active, and hands it back.
+        /// </summary>
+        internal T top<T>() where T : GameScreen
+        {
+            for (int i = 0; i < 900; i++)
+            {
+                GameScreen[] screens = game.screenManager.GetScreens();
+                T screen = screens.Length > 0 ? screens[screens.Length - 1] as T : null;
+                if (screen != null && screen.ScreenState == ScreenState.Active) return screen;
+                frames(1);
+            }
+            throw new Exception("No " + typeof(T).Name + " came on top of " + string.Join(", ", (object[])game.screenManager.GetScreens()));
+        }
+
+        /// <summary>
+        /// Rules as the title screen makes them, with player one's storage device chosen.
+        /// </summary>
+        internal GameParameters newRules(GameType type, int players)
+        {
+            GameParameters rules = new GameParameters(game);
+            rules.playerParameters[0].storageDevice = selectStorageDevice();
+            rules.playerParameters[0].isSaving = true;
+            rules.gameType = type;
+            rules.persistent.players = players;
+            return rules;
+        }
+
+        /// <summary>
+        /// Starts the game again from this screen alone.
+        /// </summary>
+        internal void show(GameScreen screen)
+        {
+            game.screenManager.RemoveAllScreens();
+            game.screenManager.AddScreen(screen);
         }
 
         /// <summary>

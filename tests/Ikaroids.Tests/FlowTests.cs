@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Ikaroids
+{
+    /// <summary>
+    /// The jobs a player does, screen by screen, through the game's own loop.
+    /// </summary>
+    [Collection("game")]
+    public class FlowTests
+    {
+        readonly GameFixture f;
+
+        public FlowTests(GameFixture fixture)
+        {
+            f = fixture;
+        }
+
+        [Fact]
+        public void startGoesFromTheTitleThroughTheStorageSelectorToTheMainMenu()
+        {
+            f.run(() =>
+            {
+                f.show(new TitleScreen());
+                f.top<TitleScreen>().HandleInput(GameFixture.press(Buttons.Start));
+                f.top<MainMenuScreen>();
+            });
+        }
+
+        [Fact]
+        public void aNewCampaignSavePlaysAStageToItsEndSavesTheResultAndUnlocksTheNext()
+        {
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Campaign, 1);
+                f.show(new SaveSlotScreen(rules));
+                Console.SetIn(new StringReader("Test save\n"));
+                f.top<SaveSlotScreen>().HandleInput(GameFixture.press(Buttons.A));
+                f.top<SelectDifficultyScreen>().HandleInput(GameFixture.press(Buttons.A));
+                f.top<ShipSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
+                f.top<CampaignScreen>().HandleInput(GameFixture.press(Buttons.A));
+                string stage = rules.currentStage.id;
+                Assert.NotEqual("s0101", stage);
+
+                playUntil();
+                rules.canJumpOut = true;
+                f.top<GameOverScreen>();
+                Assert.True(rules.persistent.campaignLevelResults.ContainsKey(stage));
+
+                GameParameters after = f.newRules(GameType.Campaign, 1);
+                Assert.True(after.LoadGame(1, 0));
+                Assert.Equal("Test save", after.persistent.saveName);
+                Assert.True(after.persistent.campaignLevelResults.ContainsKey(stage));
+
+                f.top<GameOverScreen>().HandleInput(GameFixture.press(Buttons.A));
+                f.top<CampaignScreen>().HandleInput(GameFixture.press(Buttons.A));
+                Assert.NotEqual(stage, rules.currentStage.id);
+                after.deleteSaveFile(1, 0);
+            });
+        }
+
+        [Fact]
+        public void coopSurvivalJoinsPlayerTwoAndPlaysUntilBothAreOutThenKeepsTheBestScore()
+        {
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Survival, 2);
+                f.show(new PlayerTwoStartScreen(rules));
+                InputState padTwoStart = new InputState();
+                padTwoStart.CurrentGamePadStates[1] = GameFixture.press(Buttons.Start).CurrentGamePadStates[0];
+                f.top<PlayerTwoStartScreen>().HandleInput(padTwoStart);
+                Assert.True(rules.playerParameters[1].enteredGame);
+
+                f.top<SurvivalStageSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
+                InputState bothA = GameFixture.press(Buttons.A);
+                bothA.CurrentGamePadStates[1] = bothA.CurrentGamePadStates[0];
+                f.top<ShipSelectScreen>().HandleInput(bothA);
+                World world = playUntil();
+                Assert.Equal(2, world.getCameraCount());
+                Assert.NotNull(world.getEntityManager().getPlayerShip(1));
+
+                rules.advanceScore(1234);
+                rules.playerParameters[0].gameOver = rules.playerParameters[1].gameOver = true;
+                f.top<GameOverScreen>();
+                Assert.Equal(1234, rules.persistent.survivalLevelResults[rules.currentStage.id].score);
+            });
+        }
+
+        [Fact]
+        public void trialLocksTheSecondPlanetAndTheSecondSurvivalStage()
+        {
+            f.run(() =>
+            {
+                Assert.True(Guide.IsTrialMode);
+                GameParameters rules = f.newRules(GameType.Survival, 1);
+                rules.setCampaign(CampaignManager.getCampaignList()[0]);
+                f.show(new SurvivalStageSelectScreen(rules));
+                SurvivalStageSelectScreen select = f.top<SurvivalStageSelectScreen>();
+                select.HandleInput(GameFixture.press(Buttons.DPadRight));
+                Console.SetIn(new StringReader("\n"));
+                select.HandleInput(GameFixture.press(Buttons.A));
+                Assert.True(Guide.IsVisible);
+                f.frames(5);
+                Assert.Same(select, f.top<SurvivalStageSelectScreen>());
+            });
+        }
+
+        [Fact]
+        public void quittingFromPauseNeedsTheYesOfTheConfirmBox()
+        {
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Survival, 1);
+                rules.setCampaign(CampaignManager.getCampaignList()[0]);
+                rules.currentStage = rules.getCurrentCampaign().survivalStages[0];
+                rules.playerParameters[0].ship = new ShipManager(f.game).ships[0];
+                f.show(new LoadingScreen(rules));
+                playUntil();
+                f.top<IkaroidsGameScreen>().HandleInput(GameFixture.press(Buttons.Start));
+
+                ScreenPaused pause = f.top<ScreenPaused>();
+                InputState right = new InputState();
+                right.CurrentKeyboardStates[0] = new KeyboardState(Keys.Right);
+                pause.HandleInput(right);
+                Console.SetIn(new StringReader("\n"));
+                pause.HandleInput(GameFixture.press(Buttons.A));
+                f.frames(5);
+                Assert.Same(pause, f.top<ScreenPaused>());
+
+                Console.SetIn(new StringReader("1\n"));
+                pause.HandleInput(GameFixture.press(Buttons.A));
+                f.top<MainMenuScreen>();
+            });
+        }
+
+        /// <summary>
+        /// Waits out the loading screen and starts the stage.
+        /// </summary>
+        World playUntil()
+        {
+            LoadingScreen loading = f.top<LoadingScreen>();
+            for (int i = 0; i < 600 && !(f.game.screenManager.GetScreens()[^1] is IkaroidsGameScreen); i++)
+            {
+                loading.HandleInput(GameFixture.press(Buttons.A));
+                f.frames(1);
+            }
+            f.top<IkaroidsGameScreen>();
+            return (World)typeof(IkaroidsGameScreen).GetField("world", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f.game.screenManager.GetScreens()[^1]);
+        }
+    }
+}
