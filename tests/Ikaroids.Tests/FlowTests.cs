@@ -136,6 +136,39 @@ namespace Ikaroids
             });
         }
 
+        [Fact]
+        public void optionsChangedOnTheOptionsScreenAreSavedAndReadBack()
+        {
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Campaign, 1);
+                f.show(new MainMenuScreen(rules));
+                f.top<MainMenuScreen>().HandleInput(GameFixture.press(Buttons.B));
+                OptionsScreen options = f.top<OptionsScreen>();
+                options.HandleInput(GameFixture.press(Buttons.DPadLeft));
+                options.HandleInput(GameFixture.press(Buttons.B));
+                f.top<MainMenuScreen>();
+
+                GameParameters after = f.newRules(GameType.Campaign, 1);
+                Assert.Equal(1.0f, after.gameOptions.effectsVolume);
+                after.loadGameOptionsIfPresent();
+                Assert.Equal(0.9f, after.gameOptions.effectsVolume, 3);
+                System.IO.File.Delete(System.IO.Path.Combine(f.storage, "Ikaroids", "options.xml"));
+            });
+        }
+
+        [Fact]
+        public void creditsOpenFromTheMainMenuAndCloseBackToIt()
+        {
+            f.run(() =>
+            {
+                f.show(new MainMenuScreen(f.newRules(GameType.Campaign, 1)));
+                f.top<MainMenuScreen>().HandleInput(GameFixture.press(Buttons.Y));
+                f.top<CreditsScreen>().HandleInput(GameFixture.press(Buttons.A));
+                f.top<MainMenuScreen>();
+            });
+        }
+
         /// <summary>
         /// Waits out the loading screen and starts the stage.
         /// </summary>

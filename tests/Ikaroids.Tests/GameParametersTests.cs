@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -98,29 +97,6 @@ namespace Ikaroids
 
                 after.deleteSaveFile(1, 2);
                 Assert.False(after.loadPersistentParameters(1, 2));
-            });
-        }
-
-        [Fact]
-        public void optionsAreSavedAndReadBackAndDefaultWhenAbsent()
-        {
-            fixture.run(() =>
-            {
-            GameParameters rules = newRules();
-            rules.loadGameOptionsIfPresent();
-            Assert.True(rules.gameOptions.playMusic);
-
-            rules.playerParameters[0].storageDevice = fixture.selectStorageDevice();
-            rules.gameOptions.playMusic = false;
-            rules.gameOptions.effectsVolume = 0.3f;
-            rules.saveGameOptions();
-
-            GameParameters after = newRules();
-            after.playerParameters[0].storageDevice = rules.playerParameters[0].storageDevice;
-            after.loadGameOptionsIfPresent();
-            Assert.False(after.gameOptions.playMusic);
-            Assert.Equal(0.3f, after.gameOptions.effectsVolume);
-            File.Delete(Path.Combine(fixture.storage, "Ikaroids", "options.xml"));
             });
         }
     }
