@@ -55,7 +55,7 @@ namespace Ikaroids
 
 		public override void destroy(DamageType type)
 		{
-			manager.dealLinearExplosionDamage(position, 300, 1000, EntityType.EnemyShip, DamageType.Explosion);
+			manager.dealLinearExplosionDamage(position, 300, 1000, EntityType.EnemyShip, this, DamageType.Explosion);
 			base.destroy(type);
 		}
 

@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Ikaroids
+{
+    /// <summary>
+    /// Ships, weapons and enemies in a world of their own, run frame by frame.
+    /// </summary>
+    [Collection("game")]
+    public class EntityTests
+    {
+        readonly GameFixture f;
+
+        public EntityTests(GameFixture fixture)
+        {
+            f = fixture;
+        }
+
+        World newWorld(int shipId)
+        {
+            GameParameters rules = f.newRules(GameType.Survival, 1);
+            rules.resetParametersBeforeLevel();
+            rules.playerParameters[0].ship = new ShipManager(f.game).getShipWithId(shipId);
+            return new World(f.game, rules);
+        }
+
+        int ticks;
+
+        void update(World world, int frames, InputState input = null)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                if (input != null) world.HandlePlayerInput(0, 0, input);
+                world.Update(new GameTime(TimeSpan.FromSeconds(++ticks / 60.0), TimeSpan.FromSeconds(1 / 60.0)));
+            }
+        }
+
+        [Fact]
+        public void theSantusRhoFiresLaserBoltsThatDestroyAnEnemyAndCyclesItsWeapons()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(4);
+                EntityManager manager = world.getEntityManager();
+                BasePlayerShip ship = manager.getPlayerShip(0);
+                Assert.IsType<WeaponLaserThrower>(ship.getCurrentPrimaryWeapon());
+
+                ship.setPosition(new Vector2(300, 450));
+                Entity enemy = manager.getFactory().createEntityWithClassName("EnemySimple", new ParameterSet("health", 60));
+                // in the line of the laser, which stands 30 to the side of the ship's centre
+                manager.spawnEntity(enemy, new Vector2(600, 420));
+
+                InputState aimRight = new InputState();
+                aimRight.CurrentGamePadStates[0] = new GamePadState(new GamePadThumbSticks(Vector2.Zero, Vector2.UnitX), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+                update(world, 10, aimRight);
+                Assert.NotEmpty(manager.entityByType[(int)EntityType.PlayerBullet]);
+                update(world, 50, aimRight);
+                Assert.Equal(1, world.getEntityManager().parameters.kills);
+                Assert.True(world.getEntityManager().parameters.getScore() > 0);
+
+                world.HandlePlayerInput(0, 0, GameFixture.press(Buttons.RightShoulder));
+                Assert.IsType<WeaponBarrage>(ship.getCurrentPrimaryWeapon());
+                world.HandlePlayerInput(0, 0, GameFixture.press(Buttons.LeftShoulder));
+                Assert.IsType<WeaponLaserThrower>(ship.getCurrentPrimaryWeapon());
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void aMineThatHitsThePlayerExplodesOnceAndIsGone()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityManager manager = world.getEntityManager();
+                Entity mine = manager.getFactory().createEntityWithClassName("EnemyMine", null);
+                manager.spawnEntity(mine, manager.getPlayerShip(0).getPosition());
+                update(world, 30);
+                Assert.DoesNotContain(mine, manager.entityList);
+                Assert.Equal(1, manager.parameters.kills);
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void theRebelAndISBoss01TakeTheirWrittenHealth()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityFactory factory = world.getEntityManager().getFactory();
+                Assert.Equal(4000, factory.createEntityWithClassName("EnemyBossRebel", null).getHealth());
+                Assert.Equal(500, factory.createEntityWithClassName("EnemyISBoss01", null).getHealth());
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void unloadingAStagesWorldStopsItsPhysicsThreads()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                Thread[] threads = new[] { "evenPhysicsThread", "oddPhysicsThread" }.Select(name =>
+                    (Thread)typeof(EntityManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world.getEntityManager())).ToArray();
+                Assert.All(threads, t => Assert.True(t.IsAlive));
+                world.UnloadContent();
+                Assert.All(threads, t => Assert.True(t.Join(2000)));
+            });
+        }
+    }
+}
