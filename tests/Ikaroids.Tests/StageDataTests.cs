@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Ikaroids
+{
+    /// <summary>
+    /// The campaign and every stage it names, read by the game's own parsers.
+    /// </summary>
+    [Collection("game")]
+    public class StageDataTests
+    {
+        readonly GameFixture f;
+
+        public StageDataTests(GameFixture fixture)
+        {
+            f = fixture;
+        }
+
+        [Fact]
+        public void everyStageOfTheCampaignLoadsWholeWithEventsThatPassTheirChecks()
+        {
+            f.run(() =>
+            {
+                CampaignInfo campaign = Assert.Single(CampaignManager.getCampaignList());
+                Assert.NotEmpty(campaign.description);
+                Assert.NotEmpty(campaign.survivaldescription);
+                Assert.Equal(9, campaign.survivalStages.Count);
+                List<StageInfo> stages = campaign.chapters.SelectMany(c => c.planets).SelectMany(p => p.stages).ToList();
+                Assert.True(campaign.chapters.SelectMany(c => c.planets).Count() >= 2);
+                Assert.True(stages.Last().isFinal);
+
+                foreach (StageInfo stage in stages.Concat(campaign.survivalStages))
+                {
+                    GameParameters rules = f.newRules(GameType.Campaign, 2);
+                    rules.setCampaign(campaign);
+                    rules.playerParameters[0].ship = rules.playerParameters[1].ship = new ShipManager(f.game).ships[0];
+                    World world = WorldManager.loadWorld(f.game, rules, Path.Combine(campaign.folderPath, stage.file));
+
+                    Assert.True(world.getStageGeometry().containsReferencePoint("spawnPlayer2"), stage.file);
+                    Assert.True(world.getEventManager().GetEventCount() > 0, stage.file);
+                    for (int i = 0; i < world.getEventManager().GetEventCount(); i++)
+                    {
+                        GameEvent e = world.getEventManager().GetEvent(i);
+                        for (int j = 0; j < e.getConditionCount(); j++)
+                            Assert.True(e.getCondition(j).function.checkIntegrity(e.getCondition(j).parameters), stage.file + ": " + e.getCondition(j).function.IntegrityMessage);
+                        for (int j = 0; j < e.getActionCount(); j++)
+                            Assert.True(e.getAction(j).function.checkIntegrity(e.getAction(j).parameters), stage.file + ": " + e.getAction(j).function.IntegrityMessage);
+                    }
+                    world.UnloadContent();
+                }
+            });
+        }
+    }
+}
