@@ -63,6 +63,30 @@ namespace Ikaroids
         }
 
         [Fact]
+        public void survivalPlaysUntilTheLastLifeIsLostThenShowsTheStagesScoreCode()
+        {
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Survival, 1);
+                f.show(new CampaignSelectScreen(rules));
+                f.top<SurvivalStageSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
+                f.top<ShipSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
+                World world = playUntil();
+                rules.advanceScore(500);
+                rules.lives = 0;
+                world.getEntityManager().getPlayerShip(0).setInvulnerable(false);
+                world.getEntityManager().getPlayerShip(0).doDamage(1000, null, DamageType.Basic);
+                f.top<GameOverScreen>().HandleInput(GameFixture.press(Buttons.A));
+                f.top<MainMenuScreen>();
+
+                SurvivalStageSelectScreen select = new SurvivalStageSelectScreen(rules);
+                string[] codes = (string[])typeof(SurvivalStageSelectScreen).GetField("scoreCodes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(select);
+                Assert.Equal(ScoreEncoder.EncodeScoreRecord(new ScoreRecord("Player 1", 500, (int)rules.persistent.survivalLevelResults["v01"].levelTime, "v01")), codes[0]);
+                Assert.Equal("No High Score Set", codes[1]);
+            });
+        }
+
+        [Fact]
         public void coopSurvivalJoinsPlayerTwoAndPlaysUntilBothAreOutThenKeepsTheBestScore()
         {
             f.run(() =>
