@@ -72,6 +72,8 @@ namespace Ikaroids
                 f.top<SurvivalStageSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
                 f.top<ShipSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
                 World world = playUntil();
+                world.getEntityManager().getPlayerShip(0).startDarkMatterMode(5);
+                f.frames(3);
                 rules.advanceScore(500);
                 rules.lives = 0;
                 world.getEntityManager().getPlayerShip(0).setInvulnerable(false);
@@ -129,6 +131,21 @@ namespace Ikaroids
                 Assert.True(Guide.IsVisible);
                 f.frames(5);
                 Assert.Same(select, f.top<SurvivalStageSelectScreen>());
+
+                GameParameters campaign = f.newRules(GameType.Campaign, 1);
+                campaign.setCampaign(rules.getCurrentCampaign());
+                campaign.playerParameters[0].ship = new ShipManager(f.game).ships[0];
+                foreach (StageInfo stage in campaign.getCurrentCampaign().chapters[0].planets[0].stages)
+                    campaign.persistent.campaignLevelResults[stage.id] = new LevelResult();
+                f.show(new CampaignScreen(campaign));
+                CampaignScreen map = f.top<CampaignScreen>(); // on the first stage not done: planet two's
+                map.HandleInput(GameFixture.press(Buttons.A));
+                f.frames(5);
+                Assert.Same(map, f.top<CampaignScreen>());
+                Guide.SimulateTrialMode = false;
+                map.HandleInput(GameFixture.press(Buttons.A));
+                Guide.SimulateTrialMode = true;
+                Assert.Equal("s0201", campaign.currentStage.id);
             });
         }
 
