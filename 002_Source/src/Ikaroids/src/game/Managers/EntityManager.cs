@@ -503,6 +503,7 @@ namespace Ikaroids
                 if (entityList[i].isGarbage())
                 {
                     entityList[i].dispose();
+                    entityByID.Remove(entityList[i].getID());
                     entityList.RemoveAt(i);
                     i--;
                 }
