@@ -35,6 +35,7 @@ namespace Ikaroids
         {
             for (int i = 0; i < frames; i++)
             {
+                FrameworkDispatcher.Update();
                 if (input != null) world.HandlePlayerInput(0, 0, input);
                 world.Update(new GameTime(TimeSpan.FromSeconds(++ticks / 60.0), TimeSpan.FromSeconds(1 / 60.0)));
             }
@@ -67,6 +68,55 @@ namespace Ikaroids
                 Assert.IsType<WeaponBarrage>(ship.getCurrentPrimaryWeapon());
                 world.HandlePlayerInput(0, 0, GameFixture.press(Buttons.LeftShoulder));
                 Assert.IsType<WeaponLaserThrower>(ship.getCurrentPrimaryWeapon());
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void pickupsFlownIntoGiveTheirBonuses()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityManager manager = world.getEntityManager();
+                BasePlayerShip ship = manager.getPlayerShip(0);
+                ship.setPosition(new Vector2(500, 500));
+                int lives = manager.parameters.lives;
+                // on the ship's outline: collisions are outlines that cross
+                foreach (string pickup in new[] { "PickupLife", "PickupPoints", "PickupShield" })
+                    manager.spawnEntity(manager.getFactory().createEntityWithClassName(pickup, null), new Vector2(500 + ship.getSpriteAt(0).getWidth() / 2, 500));
+                update(world, 5);
+
+                Assert.Equal(lives + 1, manager.parameters.lives);
+                Assert.Equal(2, manager.parameters.comboMultiplier);
+                Assert.True(manager.parameters.getScore() > 0);
+                Assert.True(ship.isShieldEnabled());
+                Assert.Empty(manager.entityByType[(int)EntityType.Pickup]);
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void aCampaignStageWithBossesRunsItsEventsToItsEndOnceItsEnemiesAreBeaten()
+        {
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Campaign, 1);
+                rules.resetParametersBeforeLevel();
+                rules.setCampaign(CampaignManager.getCampaignList()[0]);
+                rules.playerParameters[0].ship = new ShipManager(f.game).ships[0];
+                World world = WorldManager.loadWorld(f.game, rules, System.IO.Path.Combine(rules.getCurrentCampaign().folderPath, "s0103.xml"));
+                EntityManager manager = world.getEntityManager();
+
+                for (int i = 0; i < 60 * 120 && !rules.canJumpOut; i++)
+                {
+                    manager.getPlayerShip(0).setInvulnerable(true);
+                    foreach (Entity enemy in manager.entityByType[(int)EntityType.EnemyShip].ToArray())
+                        enemy.doDamage(3, null, DamageType.Basic);
+                    update(world, 1);
+                }
+                Assert.True(rules.canJumpOut);
+                Assert.True(rules.kills > 2);
                 world.UnloadContent();
             });
         }
