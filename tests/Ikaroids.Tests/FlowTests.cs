@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -112,6 +113,25 @@ namespace Ikaroids
                 rules.playerParameters[0].gameOver = rules.playerParameters[1].gameOver = true;
                 f.top<GameOverScreen>();
                 Assert.Equal(1234, rules.persistent.survivalLevelResults[rules.currentStage.id].score);
+            });
+        }
+
+        [Fact]
+        public void coopCampaignJoinsPlayerTwoAndGoesOnToItsOwnSaveSlots()
+        {
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Campaign, 2);
+                f.show(new MainMenuScreen(rules));
+                MainMenuScreen menu = f.top<MainMenuScreen>();
+                menu.HandleInput(GameFixture.press(Buttons.DPadDown));
+                menu.HandleInput(GameFixture.press(Buttons.A));
+                InputState padTwoStart = new InputState();
+                padTwoStart.CurrentGamePadStates[1] = GameFixture.press(Buttons.Start).CurrentGamePadStates[0];
+                f.top<PlayerTwoStartScreen>().HandleInput(padTwoStart);
+                f.top<SaveSlotScreen>();
+                Assert.Equal(2, rules.persistent.players);
+                Assert.Equal(PlayerIndex.Two, rules.playerParameters[1].controller);
             });
         }
 
