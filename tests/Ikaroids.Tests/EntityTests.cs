@@ -73,6 +73,43 @@ namespace Ikaroids
         }
 
         [Fact]
+        public void everyShipFiresEachOfItsWeaponsAndSpendsEnergyOnEachSpecial()
+        {
+            f.run(() =>
+            {
+                for (int id = 1; id <= 4; id++)
+                {
+                    World world = newWorld(id);
+                    EntityManager manager = world.getEntityManager();
+                    BasePlayerShip ship = manager.getPlayerShip(0);
+                    InputState fire = new InputState();
+                    fire.CurrentGamePadStates[0] = new GamePadState(new GamePadThumbSticks(Vector2.Zero, Vector2.UnitX), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+
+                    for (int w = 0; w < ship.getPrimaryWeaponCount(); w++)
+                    {
+                        int before = manager.spawnList.Count + manager.entityList.Count;
+                        update(world, 20, fire);
+                        Assert.True(manager.spawnList.Count + manager.entityList.Count > before, ship.getCurrentPrimaryWeapon().GetType().Name);
+                        world.HandlePlayerInput(0, 0, GameFixture.press(Buttons.RightShoulder));
+                    }
+                    for (int w = 0; w < ship.getSecondaryWeaponCount(); w++)
+                    {
+                        ship.modEnergy(1000);
+                        update(world, 60);
+                        float energy = ship.getEnergy();
+                        world.HandlePlayerInput(0, 0, GameFixture.press(Buttons.RightStick));
+                        Assert.True(ship.getEnergy() < energy, ship.getCurrentSecondaryWeapon().GetType().Name);
+                        update(world, 30);
+                        InputState nextSpecial = new InputState();
+                        nextSpecial.CurrentGamePadStates[0] = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(0, 1), new GamePadButtons(), new GamePadDPad());
+                        world.HandlePlayerInput(0, 0, nextSpecial);
+                    }
+                    world.UnloadContent();
+                }
+            });
+        }
+
+        [Fact]
         public void pickupsFlownIntoGiveTheirBonuses()
         {
             f.run(() =>
