@@ -149,7 +149,7 @@ namespace Ikaroids
                 Console.SetIn(new StringReader("\n"));
                 select.HandleInput(GameFixture.press(Buttons.A));
                 Assert.True(Guide.IsVisible);
-                f.frames(5);
+                f.answered();
                 Assert.Same(select, f.top<SurvivalStageSelectScreen>());
 
                 GameParameters campaign = f.newRules(GameType.Campaign, 1);
@@ -166,6 +166,7 @@ namespace Ikaroids
                 map.HandleInput(GameFixture.press(Buttons.A));
                 Guide.SimulateTrialMode = true;
                 Assert.Equal("s0201", campaign.currentStage.id);
+                playUntil();
             });
         }
 
@@ -188,7 +189,7 @@ namespace Ikaroids
                 pause.HandleInput(right);
                 Console.SetIn(new StringReader("\n"));
                 pause.HandleInput(GameFixture.press(Buttons.A));
-                f.frames(5);
+                f.answered();
                 Assert.Same(pause, f.top<ScreenPaused>());
 
                 Console.SetIn(new StringReader("1\n"));

@@ -75,7 +75,16 @@ namespace Ikaroids
                 if (screen != null && screen.ScreenState == ScreenState.Active) return screen;
                 frames(1);
             }
-            throw new Exception("No " + typeof(T).Name + " came on top of " + string.Join(", ", (object[])game.screenManager.GetScreens()));
+            throw new Exception("No " + typeof(T).Name + " came on top of " + string.Join(", ", (object[])game.screenManager.GetScreens()) + (Guide.IsVisible ? ", under the Guide" : ""));
+        }
+
+        /// <summary>
+        /// Runs the game until the Guide's dialog has taken its answer and closed.
+        /// </summary>
+        internal void answered()
+        {
+            for (int i = 0; i < 600 && Guide.IsVisible; i++) frames(1);
+            Assert.False(Guide.IsVisible);
         }
 
         /// <summary>
