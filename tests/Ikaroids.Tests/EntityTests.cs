@@ -41,6 +41,16 @@ namespace Ikaroids
             }
         }
 
+        /// <summary>
+        /// Input in which pad one's right stick aims, and so fires, to the right.
+        /// </summary>
+        static InputState aimingRight()
+        {
+            InputState input = new InputState();
+            input.CurrentGamePadStates[0] = new GamePadState(new GamePadThumbSticks(Vector2.Zero, Vector2.UnitX), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+            return input;
+        }
+
         [Fact]
         public void theSantusRhoFiresLaserBoltsThatDestroyAnEnemyAndCyclesItsWeapons()
         {
@@ -56,8 +66,7 @@ namespace Ikaroids
                 // in the line of the laser, which stands 30 to the side of the ship's centre
                 manager.spawnEntity(enemy, new Vector2(600, 420));
 
-                InputState aimRight = new InputState();
-                aimRight.CurrentGamePadStates[0] = new GamePadState(new GamePadThumbSticks(Vector2.Zero, Vector2.UnitX), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+                InputState aimRight = aimingRight();
                 update(world, 10, aimRight);
                 Assert.NotEmpty(manager.entityByType[(int)EntityType.PlayerBullet]);
                 update(world, 50, aimRight);
@@ -82,8 +91,7 @@ namespace Ikaroids
                     World world = newWorld(id);
                     EntityManager manager = world.getEntityManager();
                     BasePlayerShip ship = manager.getPlayerShip(0);
-                    InputState fire = new InputState();
-                    fire.CurrentGamePadStates[0] = new GamePadState(new GamePadThumbSticks(Vector2.Zero, Vector2.UnitX), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+                    InputState fire = aimingRight();
 
                     for (int w = 0; w < ship.getPrimaryWeaponCount(); w++)
                     {

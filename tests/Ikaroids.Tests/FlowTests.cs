@@ -96,9 +96,7 @@ namespace Ikaroids
             {
                 GameParameters rules = f.newRules(GameType.Survival, 2);
                 f.show(new PlayerTwoStartScreen(rules));
-                InputState padTwoStart = new InputState();
-                padTwoStart.CurrentGamePadStates[1] = GameFixture.press(Buttons.Start).CurrentGamePadStates[0];
-                f.top<PlayerTwoStartScreen>().HandleInput(padTwoStart);
+                f.top<PlayerTwoStartScreen>().HandleInput(padTwoStart());
                 Assert.True(rules.playerParameters[1].enteredGame);
 
                 f.top<SurvivalStageSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
@@ -126,9 +124,7 @@ namespace Ikaroids
                 MainMenuScreen menu = f.top<MainMenuScreen>();
                 menu.HandleInput(GameFixture.press(Buttons.DPadDown));
                 menu.HandleInput(GameFixture.press(Buttons.A));
-                InputState padTwoStart = new InputState();
-                padTwoStart.CurrentGamePadStates[1] = GameFixture.press(Buttons.Start).CurrentGamePadStates[0];
-                f.top<PlayerTwoStartScreen>().HandleInput(padTwoStart);
+                f.top<PlayerTwoStartScreen>().HandleInput(padTwoStart());
                 f.top<SaveSlotScreen>();
                 Assert.Equal(2, rules.persistent.players);
                 Assert.Equal(PlayerIndex.Two, rules.playerParameters[1].controller);
@@ -229,6 +225,16 @@ namespace Ikaroids
                 f.top<CreditsScreen>().HandleInput(GameFixture.press(Buttons.A));
                 f.top<MainMenuScreen>();
             });
+        }
+
+        /// <summary>
+        /// Input in which pad two has just pressed Start.
+        /// </summary>
+        static InputState padTwoStart()
+        {
+            InputState input = new InputState();
+            input.CurrentGamePadStates[1] = GameFixture.press(Buttons.Start).CurrentGamePadStates[0];
+            return input;
         }
 
         /// <summary>

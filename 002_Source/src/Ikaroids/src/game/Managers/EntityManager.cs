@@ -306,9 +306,6 @@ namespace Ikaroids
 
         public void updatePhysicsOddEntities()
         {
-            System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
-
-
             while (isRunning)
             {
                 lock (evenPhysicsLock)
@@ -331,9 +328,6 @@ namespace Ikaroids
 
         public void updatePhysicsEvenEntities()
         {
-            System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
-
-
             while (isRunning)
             {
                 lock (evenPhysicsLock)
