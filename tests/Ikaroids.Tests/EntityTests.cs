@@ -52,7 +52,7 @@ namespace Ikaroids
         }
 
         [Fact]
-        public void theSantusRhoFiresLaserBoltsThatDestroyAnEnemyAndCyclesItsWeapons()
+        public void theSantusRhoFiresLaserBoltsThatDestroyAnEnemyCyclesItsWeaponsAndReloadsFasterInDarkMatter()
         {
             f.run(() =>
             {
@@ -77,6 +77,10 @@ namespace Ikaroids
                 Assert.IsType<WeaponBarrage>(ship.getCurrentPrimaryWeapon());
                 world.HandlePlayerInput(0, 0, GameFixture.press(Buttons.LeftShoulder));
                 Assert.IsType<WeaponLaserThrower>(ship.getCurrentPrimaryWeapon());
+
+                float reloadTime = ship.getCurrentPrimaryWeapon().getReloadTime();
+                ship.startDarkMatterMode(5);
+                Assert.True(ship.getCurrentPrimaryWeapon().getReloadTime() < reloadTime);
                 world.UnloadContent();
             });
         }

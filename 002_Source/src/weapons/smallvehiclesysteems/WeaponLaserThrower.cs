@@ -123,6 +123,24 @@ namespace Ikaroids
                     weaponStatistics = new WeaponStatistics(0.08f, 1, 1800, 0.45f, 24);
                     break;
             }
+
+            //adjust for darkmatter
+            if (inDarkMatterMode)
+            {
+                weaponStatistics.reloadTime *= 0.6f;
+                weaponStatistics.bulletDamage *= 0.9f;
+            }
+
+            //adjust for enemy
+            if (!isPlayer)
+            {
+                weaponStatistics.bulletSpeed *= 0.8f;
+            }
+
+            if (weaponStatistics.reloadTime < 0.04f)
+            {
+                weaponStatistics.reloadTime = 0.04f;
+            }
         }
     }
 }
