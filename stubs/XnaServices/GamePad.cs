@@ -56,6 +56,11 @@ namespace Ikaroids
         public static GamePadState GetState(PlayerIndex playerIndex, GamePadDeadZone deadZoneMode)
         {
             GamePadState real = Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex, deadZoneMode);
+            if (real.IsConnected && Microsoft.Xna.Framework.GamerServices.Guide.IsVisible)
+            {
+                // The Guide has a real pad's input too: it reads idle, still connected.
+                return new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+            }
             if (real.IsConnected || (int)playerIndex >= keySets.Length)
             {
                 return real;
