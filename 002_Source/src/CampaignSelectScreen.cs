@@ -104,7 +104,7 @@ namespace Ikaroids
 
             SpriteBatch batch = ScreenManager.SpriteBatch;
 
-            batch.Begin();
+            batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 
             batch.Draw(txBackground, Vector2.Zero, maskColour);

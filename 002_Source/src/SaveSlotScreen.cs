@@ -217,7 +217,7 @@ namespace Ikaroids
 
         public override void Draw(GameTime gameTime)
         {
-            ScreenManager.SpriteBatch.Begin();
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             ScreenManager.SpriteBatch.Draw(txBackground, Vector2.Zero, Color.White);
 
             saveSlotTitle.draw(ScreenManager.SpriteBatch, new Vector2(1280 / 2, 90));

@@ -210,7 +210,7 @@ namespace Ikaroids
                 activeWorldLayer.Draw(spriteBatch, gameTime, cameras[i]);
 
                 // Refresh sprite batch with this camera's position
-                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null, null, cameras[i].getTransformMatrix());
+                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied, null, null, null, null, cameras[i].getTransformMatrix());
 
                 // Draw the particles
                 particleManager.Draw(spriteBatch, gameTime);

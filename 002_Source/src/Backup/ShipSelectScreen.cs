@@ -288,7 +288,7 @@ namespace Ikaroids
             Color orange = new Color(Color.Orange, TransitionAlpha);
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(txBackground, Vector2.Zero, bgcolor);
             spriteBatch.Draw(txTech, new Vector2(16, 0), bgcolor);
@@ -353,7 +353,7 @@ namespace Ikaroids
             }
 
             // DRAWING THE HEADERS AND SHIP THUMBS
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(txShipTextures[playerOneSelection],
                 bottomLeftPanelPosition + new Vector2(30, 0), bgcolor);

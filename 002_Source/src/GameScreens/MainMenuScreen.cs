@@ -224,7 +224,7 @@ namespace Ikaroids
             Color selectionColour = new Color(pulsateColour, pulsate);
     
             SpriteBatch sb = ScreenManager.SpriteBatch;
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             sb.Draw(txBackground, Vector2.Zero, colour);
             sb.Draw(txTitle, titlePosition, null, colour, 0.0f, titleOrigin, 0.90f, SpriteEffects.None, 0.0f);
             int i;

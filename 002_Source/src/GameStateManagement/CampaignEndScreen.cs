@@ -88,7 +88,7 @@ namespace Ikaroids {
 
             SpriteBatch spriteBatch = this.ScreenManager.SpriteBatch;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(this.txBackground, Vector2.Zero, color);
 

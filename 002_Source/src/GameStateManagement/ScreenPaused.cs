@@ -73,7 +73,7 @@ namespace Ikaroids {
 		/// <param name="gameTime"></param>
 		public override void Draw(GameTime gameTime) {
 
-			this.ScreenManager.SpriteBatch.Begin();
+			this.ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 			//background
 			this.ScreenManager.SpriteBatch.Draw(this.txBackground, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, 0.5f));

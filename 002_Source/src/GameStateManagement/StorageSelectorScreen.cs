@@ -99,7 +99,7 @@ namespace Ikaroids {
         }
 
         public override void Draw(GameTime gameTime) {
-            this.ScreenManager.SpriteBatch.Begin();
+            this.ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             this.ScreenManager.SpriteBatch.Draw(this.txBackground, Vector2.Zero, Color.White);
 
             this.ScreenManager.SpriteBatch.End();

@@ -263,7 +263,7 @@ namespace Ikaroids
 
             SpriteBatch batch = ScreenManager.SpriteBatch;
 
-            batch.Begin();
+            batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             batch.Draw(txBackground, Vector2.Zero, fontColour);
             batch.Draw(txTech, new Vector2(16, 0), fontColour);

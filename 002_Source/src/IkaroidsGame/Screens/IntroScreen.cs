@@ -27,7 +27,7 @@ namespace Ikaroids
 
         public override void Draw(GameTime gameTime)
         {
-            this.ScreenManager.SpriteBatch.Begin();
+            this.ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             this.ScreenManager.SpriteBatch.Draw(introTexture, Vector2.Zero, new Color(Color.White, TransitionAlpha));
 

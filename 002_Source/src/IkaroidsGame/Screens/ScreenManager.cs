@@ -190,7 +190,7 @@ namespace Ikaroids
         /// <param name="color">Color the rectangle should be</param>
         public void DrawRectangle(Rectangle rectangle, Color color)
         {
-            SpriteBatch.Begin();
+            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             SpriteBatch.Draw(blankTexture, rectangle, color);
             SpriteBatch.End();
         }
@@ -286,7 +286,7 @@ namespace Ikaroids
         {
             Viewport viewport = GraphicsDevice.Viewport;
 
-            this.spriteBatch.Begin();
+            this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             this.spriteBatch.Draw(this.blankTexture,
                              new Rectangle(0, 0, viewport.Width, viewport.Height),

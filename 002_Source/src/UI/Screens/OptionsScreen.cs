@@ -202,7 +202,7 @@ namespace Ikaroids
 
         public override void Draw(GameTime gameTime)
         {
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(txBackground, Vector2.Zero, Color.White);
 
             title.draw(spriteBatch, titlePosition);

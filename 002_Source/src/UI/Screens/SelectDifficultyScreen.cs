@@ -130,7 +130,7 @@ namespace Ikaroids
 
         public override void Draw(GameTime gameTime)
         {
-            ScreenManager.SpriteBatch.Begin();
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             ScreenManager.SpriteBatch.Draw(txBackground, Vector2.Zero, Color.White);
 
             saveSlotTitle.draw(this.ScreenManager.SpriteBatch, new Vector2(640, 90));

@@ -200,7 +200,7 @@ namespace Ikaroids
         {
             Vector2 center = new Vector2(364, 360);
             SpriteBatch spriteBatch = this.ScreenManager.SpriteBatch;
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(txBackground, Vector2.Zero, Color.White);
 
             int i;

@@ -81,7 +81,7 @@ namespace Ikaroids
         {
             Color fadeColour = new Color(Color.White, TransitionAlpha);
             
-            this.ScreenManager.SpriteBatch.Begin();
+            this.ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             this.ScreenManager.SpriteBatch.Draw(backgroundTexture, Vector2.Zero, fadeColour);
 
             if (loadingFinished == false)

@@ -315,7 +315,7 @@ namespace Ikaroids
 				}
 			}
 
-			spriteBatch.Begin();
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			spriteBatch.DrawString(scoreFont, displayScore.ToString("#,0"), scoreShadowPosition, Color.Black, 0, Vector2.Zero, 0.7f, SpriteEffects.None, 0);
 			spriteBatch.DrawString(scoreFont, displayScore.ToString("#,0"), scorePosition, Color.White, 0, Vector2.Zero, .7f, SpriteEffects.None, 0);
 
@@ -453,7 +453,7 @@ namespace Ikaroids
 				return;
 			}
 
-			spriteBatch.Begin();
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			messageBackground.draw(spriteBatch, new Vector2(640, currentMessageBoxTop + (180 /2)));
 			spriteBatch.End();
 
@@ -496,7 +496,7 @@ namespace Ikaroids
 
 				// Now that we're done drawing the 3D world, we can go back to 2D drawing using SpriteBatch
 
-				spriteBatch.Begin();
+				spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 				spriteBatch.DrawString(messageFont,
 					messages[0].author, new Vector2(460, currentMessageBoxTop + 30), new Color(Color.Orange, 0.8f));
 
@@ -522,7 +522,7 @@ namespace Ikaroids
 		/// <param name="gameTime">A snapshot of the Game Timing state.</param>
 		public void DrawRadar(SpriteBatch spriteBatch, GameTime gameTime, Camera2D camera, Viewport viewport)
 		{
-			spriteBatch.Begin();
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			
 			Entity currentEntity;
 

@@ -21,7 +21,7 @@ namespace Ikaroids
 
         public override void Draw(SpriteBatch spriteBatch, GameTime gameTime, Camera2D camera)
         {
-            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, camera.getTransformMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, null, camera.getTransformMatrix());
 
 
             spriteBatch.Draw(

@@ -111,7 +111,7 @@ namespace Ikaroids
 			Vector2 textPos = ScreenManager.Font.MeasureString(text);
 
 
-			spriteBatch.Begin();
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			spriteBatch.Draw(txBackground, Vector2.Zero, col);
 			spriteBatch.DrawString(ScreenManager.Font, text, new Vector2(640, 320), col, 0.0f, textPos * 0.5f, 1, SpriteEffects.None, 0);
 			spriteBatch.End();

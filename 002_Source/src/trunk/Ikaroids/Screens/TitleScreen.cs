@@ -124,7 +124,7 @@ namespace Ikaroids
 
             SpriteBatch sb = ScreenManager.SpriteBatch;
             Color tmpColor = new Color(Color.White, TransitionAlpha);
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             sb.Draw(txBackground, Vector2.Zero, tmpColor);
             sb.Draw(txTitle, titlePosition, null, tmpColor, 0.0f, titleOrigin, 1.0f, SpriteEffects.None, 0.0f);
             if (showPressStart)

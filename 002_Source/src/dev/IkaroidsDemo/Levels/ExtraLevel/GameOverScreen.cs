@@ -125,7 +125,7 @@ namespace Ikaroids
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(txBackground, Vector2.Zero, Color.White);
 
             TimeSpan levelScoreTimeSpan = new TimeSpan(0, 0, 0, (int)parameters.levelTimer, 0);

@@ -41,7 +41,7 @@ namespace Ikaroids
             Color screenColor = new Color(Color.White, TransitionAlpha);
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(txBackground, Vector2.Zero, screenColor);
 
