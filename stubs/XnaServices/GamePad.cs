@@ -56,9 +56,9 @@ namespace Ikaroids
         public static GamePadState GetState(PlayerIndex playerIndex, GamePadDeadZone deadZoneMode)
         {
             GamePadState real = Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex, deadZoneMode);
-            if (real.IsConnected && Microsoft.Xna.Framework.GamerServices.Guide.IsVisible)
+            // While the Guide is open it has the input, as on the Xbox: a real or keyboard pad reads idle, still connected.
+            if (Microsoft.Xna.Framework.GamerServices.Guide.IsVisible && (real.IsConnected || (int)playerIndex < keySets.Length))
             {
-                // The Guide has a real pad's input too: it reads idle, still connected.
                 return new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
             }
             if (real.IsConnected || (int)playerIndex >= keySets.Length)
@@ -66,8 +66,7 @@ namespace Ikaroids
                 return real;
             }
 
-            // While the Guide is open it has the input, as on the Xbox: the pad reads idle.
-            KeyboardState keyboard = Microsoft.Xna.Framework.GamerServices.Guide.IsVisible ? new KeyboardState() : Keyboard.GetState();
+            KeyboardState keyboard = Keyboard.GetState();
             KeySet keys = keySets[(int)playerIndex];
 
             Buttons pressed = 0;
