@@ -98,7 +98,7 @@ namespace Ikaroids
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             // Every so often - check we have our player 1 storage device. All saved game data is stored to player 1.
-            if (parameters.playerParameters[0].storageDevice == null)
+            if (parameters.playerParameters[0].storageDevice == null && !IsExiting)
             {
                 ExitScreen();
                 ScreenManager.AddScreen(new StorageSelectorScreen(parameters));

@@ -200,6 +200,54 @@ namespace Ikaroids
         }
 
         [Fact]
+        public void theRebelBossSpeedsUpOnceWhenItsLastTurretFalls()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityManager manager = world.getEntityManager();
+                BaseEnemyShip boss = (BaseEnemyShip)manager.getFactory().createEntityWithClassName("EnemyBossRebel", null);
+                manager.spawnEntity(boss, new Vector2(1500, 300));
+                update(world, 2);
+                float engineForce = boss.getEngineForce();
+                foreach (Entity turret in manager.entityList.OfType<EnemyBossRebelTurret>().ToArray())
+                    turret.shouldGarbage();
+                update(world, 3);
+                Assert.True(boss.getCanCollide());
+                Assert.Equal(engineForce * 1.5f, boss.getEngineForce());
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void aCounterPickupAtTheStagesEdgeDriftsAwayFromIt()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityManager manager = world.getEntityManager();
+                TRectangleF bounds = manager.getAbsoluteBoundary();
+                Entity pickup = manager.getFactory().createEntityWithClassName("PickupModCounter", null);
+                manager.spawnEntity(pickup, new Vector2(bounds.X + 10, bounds.Y + bounds.Height / 2));
+                pickup.setVelocity(new Vector2(100, 0));
+                update(world, 60);
+                Assert.True(pickup.getPosition().X > bounds.X + 50);
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void aCopiedCameraKeepsItsZoomThroughUpdates()
+        {
+            f.run(() =>
+            {
+                Camera2D copy = new Camera2D(new Camera2D(f.game.GraphicsDevice, Vector2.Zero));
+                copy.Update(new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1 / 60.0)));
+                Assert.Equal(Vector2.One, copy.getZoom());
+            });
+        }
+
+        [Fact]
         public void unloadingAStagesWorldStopsItsPhysicsThreads()
         {
             f.run(() =>

@@ -40,7 +40,9 @@ namespace Ikaroids
                 f.show(new SaveSlotScreen(rules));
                 Console.SetIn(new StringReader("Test save\n"));
                 f.top<SaveSlotScreen>().HandleInput(GameFixture.press(Buttons.A));
-                f.top<SelectDifficultyScreen>().HandleInput(GameFixture.press(Buttons.A));
+                SelectDifficultyScreen difficulty = f.top<SelectDifficultyScreen>();
+                Assert.Equal(Color.White, ((Sprite)typeof(SelectDifficultyScreen).GetField("saveSlotBg", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(difficulty)).getColor());
+                difficulty.HandleInput(GameFixture.press(Buttons.A));
                 f.top<ShipSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
                 f.top<CampaignScreen>().HandleInput(GameFixture.press(Buttons.A));
                 string stage = rules.currentStage.id;
@@ -60,6 +62,21 @@ namespace Ikaroids
                 f.top<CampaignScreen>().HandleInput(GameFixture.press(Buttons.A));
                 Assert.NotEqual(stage, rules.currentStage.id);
                 after.deleteSaveFile(1, 0);
+            });
+        }
+
+        [Fact]
+        public void saveSlotsThatLoseTheStorageDeviceAskForItOnce()
+        {
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Campaign, 1);
+                f.show(new SaveSlotScreen(rules));
+                f.top<SaveSlotScreen>();
+                rules.playerParameters[0].storageDevice = null;
+                f.top<MainMenuScreen>();
+                f.frames(30);
+                Assert.Single(f.game.screenManager.GetScreens());
             });
         }
 
@@ -212,6 +229,25 @@ namespace Ikaroids
                 after.loadGameOptionsIfPresent();
                 Assert.Equal(0.9f, after.gameOptions.effectsVolume, 3);
                 System.IO.File.Delete(System.IO.Path.Combine(f.storage, "Ikaroids", "options.xml"));
+            });
+        }
+
+        [Fact]
+        public void theOptionsMenuLimitedToPadTwoMovesOnlyWithPadTwo()
+        {
+            f.run(() =>
+            {
+                f.show(new MainMenuScreen(f.newRules(GameType.Campaign, 1)));
+                f.top<MainMenuScreen>().HandleInput(GameFixture.press(Buttons.B));
+                OptionsScreen options = f.top<OptionsScreen>();
+                UIMenuBasic menu = (UIMenuBasic)typeof(OptionsScreen).GetField("basicMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(options);
+                menu.limitToPlayerIndex(PlayerIndex.Two);
+                options.HandleInput(GameFixture.press(Buttons.DPadDown));
+                Assert.Equal(0, menu.SelectedIndex);
+                InputState padTwoDown = new InputState();
+                padTwoDown.CurrentGamePadStates[1] = GameFixture.press(Buttons.DPadDown).CurrentGamePadStates[0];
+                options.HandleInput(padTwoDown);
+                Assert.Equal(1, menu.SelectedIndex);
             });
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
 namespace Ikaroids
@@ -51,6 +52,23 @@ namespace Ikaroids
                     world.UnloadContent();
                 }
             });
+        }
+
+        [Fact]
+        public void aCampaignWhoseXmlCannotBeReadIsLeftOutOfTheList()
+        {
+            string folder = Path.Combine(StorageContainer.TitleLocation, "campaigns", "broken");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "campaign.xml"), "<campaign title=\"Broken\"><chapters>");
+            try
+            {
+                Assert.Null(CampaignManager.loadCampaignFromFolder("broken"));
+                Assert.Single(CampaignManager.getCampaignList());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

@@ -248,7 +248,8 @@ namespace Ikaroids
                 {
                     if (i != (int)rules.playerParameters[0].controller)
                     {
-                        if (input.CurrentGamePadStates[i].Buttons.A == ButtonState.Pressed)
+                        if (input.CurrentGamePadStates[i].Buttons.A == ButtonState.Pressed
+                            && input.LastGamePadStates[i].Buttons.A != ButtonState.Pressed)
                         {
                             rules.playerParameters[1].controller = (PlayerIndex)i;
                             Guide.ShowSignIn(2, false);

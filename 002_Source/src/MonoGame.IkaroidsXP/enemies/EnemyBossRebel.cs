@@ -113,8 +113,8 @@ namespace Ikaroids
                     primaryWeapons[i].setWeaponLevel(primaryWeapons[i].getWeaponLevel() + 3);
                     primaryWeapons[i].setReloadTime(0.3f);
                     rotationSpeed = 1.0f;
-                    engineForce *= 1.5f;
                 }
+                engineForce *= 1.5f;
             }
         }
 

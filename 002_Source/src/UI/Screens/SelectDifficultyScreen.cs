@@ -50,7 +50,7 @@ namespace Ikaroids
 
             // Create slot background...
             saveSlotBg = new Sprite(ScreenManager.Game.Content.Load<Texture2D>("gfx/menu/save_slot_bg"), 1);
-            saveSlotBg.setColor(new Color(1, 1, 1, 1));
+            saveSlotBg.setColor(new Color(1.0f, 1.0f, 1.0f, 1.0f));
 
             saveSlotTitle = new Sprite(ScreenManager.Game.Content.Load<Texture2D>("gfx/menu/select_save_title"), 1);
 

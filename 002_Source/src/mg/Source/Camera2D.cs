@@ -77,6 +77,7 @@ namespace Ikaroids
             this.position = new Vector2(copy.position.X, copy.position.Y);
             this.rotation = copy.rotation;
             this.zoom = new Vector2(copy.zoom.X, copy.zoom.Y);
+            this.targetZoom = new Vector2(copy.targetZoom.X, copy.targetZoom.Y);
             this.screenCentre = new Vector2(copy.screenCentre.X, copy.screenCentre.Y);
             this.origin = new Vector2(copy.origin.X, copy.origin.Y);
             this.visibleRectangle = new TRectangleF(copy.visibleRectangle.X, copy.visibleRectangle.Y,

@@ -45,11 +45,11 @@ namespace Ikaroids
             TRectangleF boundary = manager.getAbsoluteBoundary();
 
 
-            if (this.position.X - this.boundingRadius <= boundary.X || this.position.X + this.boundingRadius >= boundary.Right)
+            if ((this.position.X - this.boundingRadius <= boundary.X && velocity.X < 0) || (this.position.X + this.boundingRadius >= boundary.Right && velocity.X > 0))
             {
                 this.setVelocity(new Vector2(-velocity.X, velocity.Y));
             }
-            if (this.position.Y - this.boundingRadius <= boundary.Y || this.position.Y + this.boundingRadius >= boundary.Bottom)
+            if ((this.position.Y - this.boundingRadius <= boundary.Y && velocity.Y < 0) || (this.position.Y + this.boundingRadius >= boundary.Bottom && velocity.Y > 0))
             {
                 this.setVelocity(new Vector2(velocity.X, -velocity.Y));
             }

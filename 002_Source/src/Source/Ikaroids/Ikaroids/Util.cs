@@ -56,7 +56,8 @@ namespace Ikaroids
                 return false; 
             }
 
-            if (b.X - a.X == 0 || p.X - a.X == 0) { return false; }
+            // a vertical segment holds every point of its box; off one, only the start point has its X
+            if (b.X - a.X == 0 || p.X - a.X == 0) { return b.X == a.X || p.Y == a.Y; }
 
             double s1 = (b.X == a.X) ? 0 : (b.Y - a.Y) / (b.X - a.X); // shouldn't happen, already returned above if 0 
             double s2 = (p.X == a.X) ? 0 : (p.Y - a.Y) / (p.X - a.X);
@@ -73,34 +74,33 @@ namespace Ikaroids
         {
             if (b.X > a.X)
             {
-                if (p.X < a.X || p.X > b.X)
+                if (p.X < a.X - threshold || p.X > b.X + threshold)
                 {
                     return false;
                 }
             }
-            else if (p.X > a.X || p.X < b.X)
+            else if (p.X > a.X + threshold || p.X < b.X - threshold)
             {
                 return false;
             }
 
             if (b.Y > a.Y)
             {
-                if (p.Y < a.Y || p.Y > b.Y)
+                if (p.Y < a.Y - threshold || p.Y > b.Y + threshold)
                 {
                     return false;
                 }
             }
-            else if (p.Y > a.Y || p.Y < b.Y)
+            else if (p.Y > a.Y + threshold || p.Y < b.Y - threshold)
             {
                 return false;
             }
 
-            if (b.X - a.X == 0 || p.X - a.X == 0) { return false; }
+            // distance from the line through a and b
+            double length = Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
+            double distance = (length == 0) ? Vector2.Distance(a, p) : Math.Abs((b.X - a.X) * (p.Y - a.Y) - (b.Y - a.Y) * (p.X - a.X)) / length;
 
-            double s1 = (b.X == a.X) ? 0 : (b.Y - a.Y) / (b.X - a.X); // shouldn't happen, already returned above if 0 
-            double s2 = (p.X == a.X) ? 0 : (p.Y - a.Y) / (p.X - a.X);
-
-            if (Math.Abs(s2 - s1) < threshold)
+            if (distance < threshold)
             {
                 return true;
             }

@@ -79,12 +79,12 @@ namespace Ikaroids
         public override void update(GameTime gameTime)
         {
             TRectangleF boundary = manager.getAbsoluteBoundary();
-            if ((position.X - boundingRadius <= boundary.X) || (position.X + boundingRadius >= boundary.Right))
+            if ((position.X - boundingRadius <= boundary.X && velocity.X < 0) || (position.X + boundingRadius >= boundary.Right && velocity.X > 0))
             {
                 setVelocity(new Vector2(-velocity.X, velocity.Y));
             }
 
-            if ((position.Y - boundingRadius <= boundary.Y) || (position.Y + boundingRadius >= boundary.Bottom))
+            if ((position.Y - boundingRadius <= boundary.Y && velocity.Y < 0) || (position.Y + boundingRadius >= boundary.Bottom && velocity.Y > 0))
             {
                 setVelocity(new Vector2(velocity.X, -velocity.Y));
             }

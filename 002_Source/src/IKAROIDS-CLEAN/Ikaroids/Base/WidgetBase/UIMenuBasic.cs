@@ -101,6 +101,29 @@ namespace Ikaroids
                     FocusPrevious();
                 }
             }
+            else
+            {
+                if (input.IsNewButtonPress(Buttons.DPadDown, playerIndex) || input.IsNewButtonPress(Buttons.LeftThumbstickDown, playerIndex))
+                {
+                    currentSelection++;
+                }
+                if (input.IsNewButtonPress(Buttons.DPadUp, playerIndex) || input.IsNewButtonPress(Buttons.LeftThumbstickUp, playerIndex))
+                {
+                    currentSelection--;
+                }
+                if (input.IsMenuSelect(playerIndex))
+                {
+                    OnMenuSelect(new UIMenuSelectEventArgs(menuItems[currentSelection].id, menuItems[currentSelection].value));
+                }
+                if (input.IsNewButtonPress(Buttons.DPadRight, playerIndex) || input.IsNewButtonPress(Buttons.LeftThumbstickRight, playerIndex))
+                {
+                    FocusNext();
+                }
+                if (input.IsNewButtonPress(Buttons.DPadLeft, playerIndex) || input.IsNewButtonPress(Buttons.LeftThumbstickLeft, playerIndex))
+                {
+                    FocusPrevious();
+                }
+            }
 
             //wrap around
             if (currentSelection >= menuItems.Count)

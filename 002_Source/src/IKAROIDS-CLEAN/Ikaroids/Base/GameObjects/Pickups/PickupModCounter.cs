@@ -85,12 +85,12 @@ namespace Ikaroids
         {
             TRectangleF screenBoundary = manager.getAbsoluteBoundary();
 
-            if (position.X - boundingRadius <= screenBoundary.X || position.X + boundingRadius >= screenBoundary.Right)
+            if ((position.X - boundingRadius <= screenBoundary.X && velocity.X < 0) || (position.X + boundingRadius >= screenBoundary.Right && velocity.X > 0))
             {
                 setVelocity(new Vector2(-velocity.X, velocity.Y));
             }
 
-            if (position.Y - boundingRadius <= screenBoundary.Y || position.Y + boundingRadius >= screenBoundary.Bottom)
+            if ((position.Y - boundingRadius <= screenBoundary.Y && velocity.Y < 0) || (position.Y + boundingRadius >= screenBoundary.Bottom && velocity.Y > 0))
             {
                 setVelocity(new Vector2(velocity.X, -velocity.Y));
             }

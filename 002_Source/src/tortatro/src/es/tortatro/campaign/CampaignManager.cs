@@ -217,7 +217,7 @@ namespace Ikaroids
 
 			}
 			catch (Exception e)
-			{ }
+			{ return null; }
 
 			return campInfo;
 		}
