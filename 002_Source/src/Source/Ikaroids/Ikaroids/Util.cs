@@ -97,7 +97,7 @@ namespace Ikaroids
             }
 
             // distance from the line through a and b
-            double length = Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
+            double length = Vector2.Distance(a, b);
             double distance = (length == 0) ? Vector2.Distance(a, p) : Math.Abs((b.X - a.X) * (p.Y - a.Y) - (b.Y - a.Y) * (p.X - a.X)) / length;
 
             if (distance < threshold)
