@@ -65,7 +65,7 @@ namespace Ikaroids
                 n.Normalize();
             }
 
-            entity.setTargetRotation((float)Util.Vector2ToRotation(v));
+            entity.setTargetRotation(Util.Vector2ToRotation(v));
 
             // shoot if the target is within range
             if (v.Length() < firingRange)

@@ -45,7 +45,7 @@ namespace Ikaroids
             {
                 n.Normalize();
             }
-            entity.setTargetRotation((float)Util.Vector2ToRotation(v));
+            entity.setTargetRotation(Util.Vector2ToRotation(v));
 
             if (entity.getEntityType() == EntityType.EnemyShip)
             {

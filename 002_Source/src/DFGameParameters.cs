@@ -16,7 +16,7 @@ namespace Ikaroids
             try
             {
                 string parameter = parameters.getParameterAsString("parameter");
-                float compareValue = (float)parameters.getParameterAsFloat("compareValue");
+                float compareValue = parameters.getParameterAsFloat("compareValue");
 
                 float parameterValue = 0;
 

@@ -17,7 +17,7 @@ namespace Ikaroids {
         public override bool evaluate(ParameterSet parameters, ComparisonType comparison) {
             try {
                 string id = parameters.getParameterAsString("entityID");
-                float value = (float)parameters.getParameterAsFloat("compareValue");
+                float value = parameters.getParameterAsFloat("compareValue");
 
                 float entityHealth = 0f;
                 

@@ -623,13 +623,13 @@ namespace Ikaroids
 					if (System.Math.Abs(directionNormalized.X) > System.Math.Abs(directionNormalized.Y))
 					{
 						// then adjust x
-						julian = (float)(viewport.Width * (0.42f) / directionNormalized.X);
+						julian = viewport.Width * 0.42f / directionNormalized.X;
 						if (directionNormalized.X < 0) julian = -julian;
 					}
 					else
 					{
 						// Else adjust y
-						julian = (float)(viewport.Height * (0.42f) / directionNormalized.Y);
+						julian = viewport.Height * 0.42f / directionNormalized.Y;
 						if (directionNormalized.Y < 0) julian = -julian;
 					}
 

@@ -59,7 +59,7 @@ namespace Ikaroids
         {
             if (e.getEntityType() == EntityType.PlayerShip)
             {
-                pickupSound.Play((float)manager.parameters.gameOptions.effectsVolume, 0, 0);
+                pickupSound.Play(manager.parameters.gameOptions.effectsVolume, 0, 0);
                 manager.parameters.lives++;
                 shouldGarbage();
             }

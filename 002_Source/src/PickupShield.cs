@@ -57,7 +57,7 @@ namespace Ikaroids
                 
                 if (player.isShieldEnabled())
                 {
-                    getManager().spawnEntity(new FXShockwave(getManager(), new ParameterSet("life", ((float)1f), "strength", ((int)20000000), "scale", ((float)5f), "ignoreEntity", ((BasePlayerShip)player), "sprite", ((string)"gfx/fx/ring"), "radius", ((float)1200f))), getPosition());
+                    getManager().spawnEntity(new FXShockwave(getManager(), new ParameterSet("life", 1f, "strength", 20000000, "scale", 5f, "ignoreEntity", player, "sprite", "gfx/fx/ring", "radius", 1200f)), getPosition());
                     getManager().dealLinearExplosionDamage(getPosition(), 800f, 1000, EntityType.EnemyShip, DamageType.Explosion);
                     getManager().dealLinearExplosionDamage(getPosition(), 800f, 1000, EntityType.Asteroid, DamageType.Explosion);
                 }

@@ -62,7 +62,7 @@ namespace Ikaroids
 					}
 					else
 					{
-						bulletFacing = Util.RotationToVector2(bulletRadians + ((float)(entity.getManager().getRandom().NextDouble() * (double)weaponStatistics.specificValue01 - (double)weaponStatistics.specificValue01 * 0.5d)));
+						bulletFacing = Util.RotationToVector2(bulletRadians + ((float)(entity.getManager().getRandom().NextDouble() * weaponStatistics.specificValue01 - weaponStatistics.specificValue01 * 0.5d)));
 					}
 
 

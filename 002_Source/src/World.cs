@@ -440,16 +440,16 @@ namespace Ikaroids
 
                 cameras[0] = new Camera2D(parameters.game.GraphicsDevice, cameraStartPosition);
                 cameras[0].setZoom(new Vector2(0.5f, 0.5f));
-                cameras[0].setViewportWidth((int)(resolutionHorizontal));
-                cameras[0].setViewportHeight((int)(resolutionVertical));
+                cameras[0].setViewportWidth(resolutionHorizontal);
+                cameras[0].setViewportHeight(resolutionVertical);
 
                 viewports = new Viewport[1];
 
                 viewports[0] = new Viewport();
                 viewports[0].X = 0;
                 viewports[0].Y = 0;
-                viewports[0].Width = (int)(resolutionHorizontal);
-                viewports[0].Height = (int)(resolutionVertical);
+                viewports[0].Width = resolutionHorizontal;
+                viewports[0].Height = resolutionVertical;
             }
 
             if (parameters.persistent.players == 2)
@@ -477,7 +477,7 @@ namespace Ikaroids
                 viewports[1].X = resolutionHorizontal / 2;
                 viewports[1].Y = 0;
                 viewports[1].Width = (resolutionHorizontal / 2);
-                viewports[1].Height = (int)(resolutionVertical);
+                viewports[1].Height = resolutionVertical;
             }
         }
 
