@@ -14,7 +14,7 @@ namespace Ikaroids
             try
             {
                 string entityID = parameters.getParameterAsString("entityID");
-                bool b = parameters.getParameterAsBool("compareValue");
+                bool compareValue = parameters.getParameterAsBool("compareValue");
                 bool result = false;
 
                 if (entityID != null && world.getEntityManager().entityByID.ContainsKey(entityID))
@@ -23,13 +23,13 @@ namespace Ikaroids
                 switch (comparison)
                 {
                     case ComparisonType.EqualTo:
-                        return (result == b);
+                        return (result == compareValue);
                     case ComparisonType.LessThan:
-                        return (result != b);
+                        return (result != compareValue);
                     case ComparisonType.MoreThan:
-                        return (result != b);
+                        return (result != compareValue);
                     case ComparisonType.NotEqualTo:
-                        return (result != b);
+                        return (result != compareValue);
                     default:
                         return false;
                 }

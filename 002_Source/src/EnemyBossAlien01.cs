@@ -194,10 +194,10 @@ namespace Ikaroids
 
                 Vector2 sourceDistance = target.getPosition() - (leftArm[1].getCalculatedOffsetPosition() + position);
                 float sourceAngle = Util.Vector2ToRotation(sourceDistance);
-                float mySourcePosition = leftArm[1].getCalculatedFinalRotation();
+                float mySourceRotation = leftArm[1].getCalculatedFinalRotation();
 
-                float deltaRotation = (mySourcePosition - sourceAngle) % MathHelper.TwoPi;
-                float deltaRotation2 = (sourceAngle - mySourcePosition) % MathHelper.TwoPi;
+                float deltaRotation = (mySourceRotation - sourceAngle) % MathHelper.TwoPi;
+                float deltaRotation2 = (sourceAngle - mySourceRotation) % MathHelper.TwoPi;
 
                 if (deltaRotation < 0)
                 {
@@ -208,7 +208,7 @@ namespace Ikaroids
                     deltaRotation2 += MathHelper.TwoPi;
                 }
 
-                if (Math.Abs(sourceAngle - mySourcePosition) > leftArmTurnSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds)
+                if (Math.Abs(sourceAngle - mySourceRotation) > leftArmTurnSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds)
                 {
                     if (deltaRotation < deltaRotation2)
                     {

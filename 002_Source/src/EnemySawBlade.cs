@@ -17,13 +17,13 @@ namespace Ikaroids
             this.spin = 5;
             this.mass = 1;
             
-            Sprite cannon = new Sprite(manager.parameters.game.Content.Load<Texture2D>(path), 1);
+            Sprite saw = new Sprite(manager.parameters.game.Content.Load<Texture2D>(path), 1);
 
-            this.spriteList.Add(cannon);
+            this.spriteList.Add(saw);
 
             this.behaviours.Add(new BehaviourExpires(this, 22, 2));
 
-            cannon.setScale(0.95f);
+            saw.setScale(0.95f);
 
 
             this.boundingRadius = spriteList[0].getWidth()*0.45f;

@@ -47,9 +47,9 @@ namespace Ikaroids
                 Sprite sprite = new Sprite(manager.parameters.game.Content.Load<Texture2D>("gfx/particles/explosionstreak02"), 1);
                 sprite.setColor(new Color((float)1, (float)0.8, (float)0.38, ((float)(rand.NextDouble() * 0.5) + (float)0.2)));
 
-                Vector2 newPosition = new Vector2((float)(rand.NextDouble() - 0.5) * 2200, (float)(rand.NextDouble() - 0.5) * 2200);
+                Vector2 newVelocity = new Vector2((float)(rand.NextDouble() - 0.5) * 2200, (float)(rand.NextDouble() - 0.5) * 2200);
 
-                Particle particle = new Particle(particleManager, sprite, position, newPosition, Util.Vector2ToRotation(newPosition), 0.4, 0.2);
+                Particle particle = new Particle(particleManager, sprite, position, newVelocity, Util.Vector2ToRotation(newVelocity), 0.4, 0.2);
                 particle.setScale((float)(0.5 + (rand.NextDouble() * 0.3)));
                 particle.setFriction(0.001f);
                 particle.setHasPhysics(false);
@@ -124,9 +124,9 @@ namespace Ikaroids
                 Sprite sprite = new Sprite(manager.parameters.game.Content.Load<Texture2D>("gfx/particles/explosionstreak02"), 1);
                 sprite.setColor(new Color((float)1, (float)0.8, (float)0.38, ((float)(rand.NextDouble() * 0.5) + (float)0.2)));
 
-                Vector2 newPosition = new Vector2((float)(rand.NextDouble() - 0.5) * 2200, (float)(rand.NextDouble() - 0.5) * 2200);
+                Vector2 newVelocity = new Vector2((float)(rand.NextDouble() - 0.5) * 2200, (float)(rand.NextDouble() - 0.5) * 2200);
 
-                Particle particle = new Particle(particleManager, sprite, position, newPosition, Util.Vector2ToRotation(newPosition), 0.6, 0.2);
+                Particle particle = new Particle(particleManager, sprite, position, newVelocity, Util.Vector2ToRotation(newVelocity), 0.6, 0.2);
                 particle.setScale((float)(0.5 + (rand.NextDouble() * 0.3)));
                 particle.setFriction(0.001f);
                 particle.setHasPhysics(false);

@@ -108,12 +108,12 @@ namespace Ikaroids
 
 
 			String text = "Player 2 - Please Press Start...";
-			Vector2 textPos = ScreenManager.Font.MeasureString(text);
+			Vector2 textSize = ScreenManager.Font.MeasureString(text);
 
 
 			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			spriteBatch.Draw(txBackground, Vector2.Zero, col);
-			spriteBatch.DrawString(ScreenManager.Font, text, new Vector2(640, 320), col, 0.0f, textPos * 0.5f, 1, SpriteEffects.None, 0);
+			spriteBatch.DrawString(ScreenManager.Font, text, new Vector2(640, 320), col, 0.0f, textSize * 0.5f, 1, SpriteEffects.None, 0);
 			spriteBatch.End();
 
 			base.Draw(gameTime);

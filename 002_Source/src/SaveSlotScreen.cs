@@ -206,9 +206,9 @@ namespace Ikaroids
 
         public void handleDelete(IAsyncResult result)
         {
-            int? toStart = Guide.EndShowMessageBox(result);
+            int? chosen = Guide.EndShowMessageBox(result);
 
-            if (toStart == 0) // Yes
+            if (chosen == 0) // Yes
             {
                 parameters.deleteSaveFile(parameters.persistent.players, currentSelection);
                 slotText[currentSelection] = "-- EMPTY --";

@@ -73,7 +73,7 @@ namespace Ikaroids
         public override void HandleInput(InputState input)
         {
             GamePadState gamepad = input.CurrentGamePadStates[(int)parameters.playerParameters[0].controller];
-            GamePadState gamepad2 = input.LastGamePadStates[(int)parameters.playerParameters[0].controller];
+            GamePadState lastGamepad = input.LastGamePadStates[(int)parameters.playerParameters[0].controller];
 
             if (input.MenuDown)
             {
@@ -95,7 +95,7 @@ namespace Ikaroids
 
             if (gamepad.Buttons.A == ButtonState.Pressed)
             {
-                if (gamepad2.Buttons.A != ButtonState.Pressed)
+                if (lastGamepad.Buttons.A != ButtonState.Pressed)
                 {
                     // Set difficulty...
                     switch (currentSelection)

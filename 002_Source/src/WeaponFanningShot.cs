@@ -34,9 +34,7 @@ namespace Ikaroids
 			}
 
 			Vector2 playerPosition = this.getSpawnPosition();
-            Vector2 spawnPosition = this.getSpawnFacing();
-
-            Util.PerpendicularVector(spawnPosition);
+            Vector2 spawnFacing = this.getSpawnFacing();
 
             bool isPlayer = entity.getEntityType() == EntityType.PlayerShip;
 
@@ -44,7 +42,7 @@ namespace Ikaroids
 
             float fanningSpread = 0.18f;//in radians!
 
-            float baseFortyFiveStart = Util.Vector2ToRotation(spawnPosition);
+            float baseFortyFiveStart = Util.Vector2ToRotation(spawnFacing);
 
             float trueFortyFiveStart = baseFortyFiveStart - ((float)(Math.Floor((float)(weaponStatistics.bulletCount / 3)) * fanningSpread));
 

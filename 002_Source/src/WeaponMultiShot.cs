@@ -33,7 +33,7 @@ namespace Ikaroids
             Vector2 rotatedFace = Util.PerpendicularVector(face);
             
             //player faction
-            bool p = entity.getEntityType() == EntityType.PlayerShip;
+            bool isFriendly = entity.getEntityType() == EntityType.PlayerShip;
 
 
             Texture2D bulletTexture = entity.getManager().parameters.game.Content.Load<Texture2D>("gfx/bullets/firebullet");
@@ -44,13 +44,13 @@ namespace Ikaroids
                     Vector2 pos2 = new Vector2(pos.X, pos.Y);
                     float exes = i - weaponStatistics.bulletCount * 0.5f + 0.5f;
                     //rotate the bullet a little, forced
-                    pos2 += (rotatedFace *(float)exes * 40);
-                    pos2 += (face * (float)Math.Abs(exes) * -10);
-                    SimpleBullet bullet = new SimpleBullet(entity.getManager(), p, bulletTexture, getSpawnFacing(), weaponStatistics.bulletSpeed, 
+                    pos2 += (rotatedFace * exes * 40);
+                    pos2 += (face * Math.Abs(exes) * -10);
+                    SimpleBullet bullet = new SimpleBullet(entity.getManager(), isFriendly, bulletTexture, getSpawnFacing(), weaponStatistics.bulletSpeed, 
                                                         weaponStatistics.bulletLife, weaponStatistics.bulletDamage);
                     bullet.setRotation(entity.getFiringDirection());
                     bullet.setVelocity(bullet.getVelocity() + entity.getVelocity() * 0.2f);
-                    if (!p)
+                    if (!isFriendly)
                     {
                         bullet.getSpriteAt(0).setColor(new Color(0.2f, 1.0f, 0.3f));
                         bullet.setDangerRanking((int)ProjectileDangerRanking.LETHAL);
