@@ -77,9 +77,9 @@ namespace Ikaroids
             float closest = 10000000000.0f;
 
             // try to find nearest player
-            for (int i = 0; i < entity.getManager().entityByType[1].Count; i++)
+            for (int i = 0; i < entity.getManager().entityByType[(int)EntityType.PlayerShip].Count; i++)
             {
-                BasePlayerShip testTarget = (BasePlayerShip)entity.getManager().entityByType[1][i];
+                BasePlayerShip testTarget = (BasePlayerShip)entity.getManager().entityByType[(int)EntityType.PlayerShip][i];
                 Vector2 v = testTarget.getPosition() - entity.getPosition();
 
                 if (testTarget.getShouldDraw())
@@ -100,10 +100,10 @@ namespace Ikaroids
             // if failed to find player we pick a completely random one
             if (target == -1)
             {
-                target = entity.getManager().getRandom().Next(0, entity.getManager().entityByType[1].Count);
+                target = entity.getManager().getRandom().Next(0, entity.getManager().entityByType[(int)EntityType.PlayerShip].Count);
             }
 
-            return (BasePlayerShip)entity.getManager().entityByType[1][target];
+            return (BasePlayerShip)entity.getManager().entityByType[(int)EntityType.PlayerShip][target];
         }
     }
 }

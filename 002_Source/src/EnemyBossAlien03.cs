@@ -353,9 +353,9 @@ namespace Ikaroids
                 if (attachedAsteroids[i] == null && asteroidTimers[i] < asteroidTimerMax - 2)
                 {
                     //Loop through all the asteroids in our system
-                    for (int x = 0; x < manager.entityByType[6].Count; x++)
+                    for (int x = 0; x < manager.entityByType[(int)EntityType.Asteroid].Count; x++)
                     {
-                        Entity asteroidEntity = manager.entityByType[6][x];
+                        Entity asteroidEntity = manager.entityByType[(int)EntityType.Asteroid][x];
                         Vector2 distanceVector;
                         if (i == 0)
                         {

@@ -401,7 +401,7 @@ namespace Ikaroids
 
             for (int i = 0; i < entityList.Count; i++)
             {
-                //23: Apply physics
+                //Apply physics
                 entityList[i].applyPhysics(tempGameTime);
 
                 if (entityList[i].getEntityType() == EntityType.PlayerShip ||

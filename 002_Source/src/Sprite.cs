@@ -119,10 +119,10 @@ namespace Ikaroids
 
             // Create a default bounding shape made up as a basic square slightly inside the sprite's frame.
             Vector2[] verts = {
-                new Vector2(frameWidth * Sprite.SpriteLayerOverEffects, frameHeight * Sprite.SpriteLayerOverEffects),
-                new Vector2(frameWidth * Sprite.SpriteLayerEnvironment, frameHeight * Sprite.SpriteLayerOverEffects),
-                new Vector2(frameWidth * Sprite.SpriteLayerEnvironment, frameHeight * Sprite.SpriteLayerEnvironment),
-                new Vector2(frameWidth * Sprite.SpriteLayerOverEffects, frameHeight * Sprite.SpriteLayerEnvironment)
+                new Vector2(frameWidth * 0.1f, frameHeight * 0.1f),
+                new Vector2(frameWidth * 0.9f, frameHeight * 0.1f),
+                new Vector2(frameWidth * 0.9f, frameHeight * 0.9f),
+                new Vector2(frameWidth * 0.1f, frameHeight * 0.9f)
             };
 
             boundingShape = new PrimitiveShape(verts);

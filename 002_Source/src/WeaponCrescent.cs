@@ -36,7 +36,6 @@ namespace Ikaroids
 			}
 
 			Vector2 playerPosition = this.getSpawnPosition();
-            this.getSpawnFacing();
 
             try
             {
