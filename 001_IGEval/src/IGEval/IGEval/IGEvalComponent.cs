@@ -29,7 +29,7 @@ namespace IGEval
         float overscanIncrement = 0.01f;
         float maxOverscan = 0.1f;
         float minOverscan = 0.0f;
-        Rectangle r1, r2, r3, r4;
+        Rectangle topRect, bottomRect, leftRect, rightRect;
         Vector2 overscanTextPosition = Vector2.Zero;
         bool drawFramerate = true;
         TimeSpan fpsElapsedTime = TimeSpan.Zero;
@@ -66,7 +66,7 @@ namespace IGEval
             lastPadStates = new GamePadState[4];
             currentPadStates = new GamePadState[4];
 
-            r1 = r2 = r3 = r4 = new Rectangle();
+            topRect = bottomRect = leftRect = rightRect = new Rectangle();
 
             this.controlScheme = controlScheme;
             this.textColor = textColor;
@@ -213,29 +213,29 @@ namespace IGEval
             if(drawOverscan)
             {
                 //draw overscan as 4 rects (around the center)
-                r1.Location = new Point(0, 0);
-                r1.Width = this.game.GraphicsDevice.Viewport.Width;
-                r1.Height = (int)(this.game.GraphicsDevice.Viewport.Height * overscanPercentage);
+                topRect.Location = new Point(0, 0);
+                topRect.Width = this.game.GraphicsDevice.Viewport.Width;
+                topRect.Height = (int)(this.game.GraphicsDevice.Viewport.Height * overscanPercentage);
 
-                r2.Location = new Point(0, (int)(this.game.GraphicsDevice.Viewport.Height * (1.0f - overscanPercentage)));
-                r2.Width = this.game.GraphicsDevice.Viewport.Width;
-                r2.Height = (int)(this.game.GraphicsDevice.Viewport.Height * overscanPercentage);
+                bottomRect.Location = new Point(0, (int)(this.game.GraphicsDevice.Viewport.Height * (1.0f - overscanPercentage)));
+                bottomRect.Width = this.game.GraphicsDevice.Viewport.Width;
+                bottomRect.Height = (int)(this.game.GraphicsDevice.Viewport.Height * overscanPercentage);
 
-                r3.Location = new Point(0, (int)(this.game.GraphicsDevice.Viewport.Height * overscanPercentage));
-                r3.Width = (int)(this.game.GraphicsDevice.Viewport.Width * overscanPercentage);
-                r3.Height = (int)(this.game.GraphicsDevice.Viewport.Height * (1.0f - 2.0f * overscanPercentage));
+                leftRect.Location = new Point(0, (int)(this.game.GraphicsDevice.Viewport.Height * overscanPercentage));
+                leftRect.Width = (int)(this.game.GraphicsDevice.Viewport.Width * overscanPercentage);
+                leftRect.Height = (int)(this.game.GraphicsDevice.Viewport.Height * (1.0f - 2.0f * overscanPercentage));
 
-                r4.Location = new Point((int)(this.game.GraphicsDevice.Viewport.Width * (1.0f - overscanPercentage)), (int)(this.game.GraphicsDevice.Viewport.Height * overscanPercentage));
-                r4.Width = (int)(this.game.GraphicsDevice.Viewport.Width * overscanPercentage);
-                r4.Height = (int)(this.game.GraphicsDevice.Viewport.Height * (1.0f - 2.0f * overscanPercentage));
+                rightRect.Location = new Point((int)(this.game.GraphicsDevice.Viewport.Width * (1.0f - overscanPercentage)), (int)(this.game.GraphicsDevice.Viewport.Height * overscanPercentage));
+                rightRect.Width = (int)(this.game.GraphicsDevice.Viewport.Width * overscanPercentage);
+                rightRect.Height = (int)(this.game.GraphicsDevice.Viewport.Height * (1.0f - 2.0f * overscanPercentage));
 
                 overscanTextPosition.X = this.game.GraphicsDevice.Viewport.X + overscanPercentage * this.game.GraphicsDevice.Viewport.Width;
                 overscanTextPosition.Y = this.game.GraphicsDevice.Viewport.Y + overscanPercentage * this.game.GraphicsDevice.Viewport.Height + 40;
 
-                spriteBatch.Draw(pixelTexture, r1, overscanColor);
-                spriteBatch.Draw(pixelTexture, r2, overscanColor);
-                spriteBatch.Draw(pixelTexture, r3, overscanColor);
-                spriteBatch.Draw(pixelTexture, r4, overscanColor);
+                spriteBatch.Draw(pixelTexture, topRect, overscanColor);
+                spriteBatch.Draw(pixelTexture, bottomRect, overscanColor);
+                spriteBatch.Draw(pixelTexture, leftRect, overscanColor);
+                spriteBatch.Draw(pixelTexture, rightRect, overscanColor);
 
                 spriteBatch.DrawString(defaultFont, "Screensize: " + String.Format("{0}", (1.0f - overscanPercentage * 2.0f) * 100.0f) + "%", overscanTextPosition, textColor);
             }
