@@ -20,7 +20,7 @@ namespace Ikaroids
 
 		public String folderPath;
 		public bool hasCampaignStages = false;
-		public bool hasSurvivalStages = true;
+		public bool hasSurvivalStages = false;
 
 
 		public CampaignInfo()

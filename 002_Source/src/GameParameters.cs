@@ -232,9 +232,10 @@ namespace Ikaroids
                 return;
             }
 
-            StorageContainer container = playerParameters[0].storageDevice.OpenContainer(titleName);
-            File.Delete(Path.Combine(container.Path, getSaveFileName(players, slot)));
-            container.Dispose();
+            using (StorageContainer container = playerParameters[0].storageDevice.OpenContainer(titleName))
+            {
+                File.Delete(Path.Combine(container.Path, getSaveFileName(players, slot)));
+            }
         }
 
         public void saveGameOptions()
@@ -261,16 +262,15 @@ namespace Ikaroids
 
         void writeFile(string fileName, object data)
         {
-            StorageContainer container = playerParameters[0].storageDevice.OpenContainer(titleName);
+            using (StorageContainer container = playerParameters[0].storageDevice.OpenContainer(titleName))
             using (FileStream stream = File.Create(Path.Combine(container.Path, fileName)))
             {
                 new XmlSerializer(data.GetType()).Serialize(stream, data);
             }
-            container.Dispose();
         }
 
         /// <summary>
-        /// Reads a file from player one's storage device, or null when there is no device or no file.
+        /// Reads a file from player one's storage device, or null when there is no device, no file or no readable file.
         /// </summary>
         object readFile(string fileName, Type type)
         {
@@ -279,17 +279,25 @@ namespace Ikaroids
                 return null;
             }
 
-            StorageContainer container = playerParameters[0].storageDevice.OpenContainer(titleName);
-            string path = Path.Combine(container.Path, fileName);
             object data = null;
-            if (File.Exists(path))
+            using (StorageContainer container = playerParameters[0].storageDevice.OpenContainer(titleName))
             {
-                using (FileStream stream = File.OpenRead(path))
+                string path = Path.Combine(container.Path, fileName);
+                if (File.Exists(path))
                 {
-                    data = new XmlSerializer(type).Deserialize(stream);
+                    using (FileStream stream = File.OpenRead(path))
+                    {
+                        try
+                        {
+                            data = new XmlSerializer(type).Deserialize(stream);
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // a corrupt file reads as no file
+                        }
+                    }
                 }
             }
-            container.Dispose();
             return data;
         }
 

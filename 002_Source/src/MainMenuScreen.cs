@@ -111,7 +111,7 @@ namespace Ikaroids
                         break;
                     case (4):
                         ScreenManager.Game.Exit();
-                        break;
+                        return;
                     default:
                         break;
                 }

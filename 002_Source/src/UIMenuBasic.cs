@@ -82,11 +82,11 @@ namespace Ikaroids
             {
                 if(input.MenuDown)
                 {
-                    currentSelection++;
+                    currentSelection = (currentSelection + 1) % menuItems.Count;
                 }
                 if(input.MenuUp)
                 {
-                    currentSelection--;
+                    currentSelection = (currentSelection + menuItems.Count - 1) % menuItems.Count;
                 }
                 if(input.MenuSelect)
                 {
@@ -105,11 +105,11 @@ namespace Ikaroids
             {
                 if (input.IsNewButtonPress(Buttons.DPadDown, playerIndex) || input.IsNewButtonPress(Buttons.LeftThumbstickDown, playerIndex))
                 {
-                    currentSelection++;
+                    currentSelection = (currentSelection + 1) % menuItems.Count;
                 }
                 if (input.IsNewButtonPress(Buttons.DPadUp, playerIndex) || input.IsNewButtonPress(Buttons.LeftThumbstickUp, playerIndex))
                 {
-                    currentSelection--;
+                    currentSelection = (currentSelection + menuItems.Count - 1) % menuItems.Count;
                 }
                 if (input.IsMenuSelect(playerIndex))
                 {

@@ -233,7 +233,7 @@ namespace Ikaroids
         }
 
         [Fact]
-        public void theOptionsMenuLimitedToPadTwoMovesOnlyWithPadTwo()
+        public void theOptionsMenuLimitedToPadTwoMovesOnlyWithPadTwoAndWrapsBeforeItSelects()
         {
             f.run(() =>
             {
@@ -248,6 +248,15 @@ namespace Ikaroids
                 padTwoDown.CurrentGamePadStates[1] = GameFixture.press(Buttons.DPadDown).CurrentGamePadStates[0];
                 options.HandleInput(padTwoDown);
                 Assert.Equal(1, menu.SelectedIndex);
+
+                InputState padTwoUp = new InputState();
+                padTwoUp.CurrentGamePadStates[1] = GameFixture.press(Buttons.DPadUp).CurrentGamePadStates[0];
+                options.HandleInput(padTwoUp);
+                options.HandleInput(padTwoUp);
+                InputState padTwoDownAndA = new InputState();
+                padTwoDownAndA.CurrentGamePadStates[1] = GameFixture.press(Buttons.DPadDown, Buttons.A).CurrentGamePadStates[0];
+                options.HandleInput(padTwoDownAndA);
+                Assert.Equal(0, menu.SelectedIndex);
             });
         }
 

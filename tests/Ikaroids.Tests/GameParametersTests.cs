@@ -97,6 +97,13 @@ namespace Ikaroids
 
                 after.deleteSaveFile(1, 2);
                 Assert.False(after.loadPersistentParameters(1, 2));
+
+                // a corrupt options file reads as none
+                string options = System.IO.Path.Combine(fixture.storage, "Ikaroids", "options.xml");
+                System.IO.File.WriteAllText(options, "<GameOptions><effectsVolume>");
+                after.loadGameOptionsIfPresent();
+                Assert.Equal(1.0f, after.gameOptions.effectsVolume);
+                System.IO.File.Delete(options);
             });
         }
     }
