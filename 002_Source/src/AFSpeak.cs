@@ -23,8 +23,12 @@ namespace Ikaroids {
 
 				if (parameters.isParameterSet("audio")) {
                     string file = parameters.getParameterAsString("audio");
-                    hudMessage.audioFile = this.gameParams.game.Content.Load<SoundEffect>("voice/" + file);
-                    
+                    try {
+                        hudMessage.audioFile = this.gameParams.game.Content.Load<SoundEffect>("voice/" + file);
+                    } catch (Microsoft.Xna.Framework.Content.ContentLoadException) {
+                        // A missing voice leaves the message to be read.
+                    }
+
                 }
 
                 if (parameters.isParameterSet("wait")) {

@@ -57,7 +57,7 @@ namespace Ikaroids
 
 			try
 			{
-				StreamReader sr = new StreamReader(campaignFile);
+				using StreamReader sr = new StreamReader(campaignFile);
 				XmlTextReader xtr = new XmlTextReader(sr);
 				xtr.XmlResolver = null;
 				XmlDocument xd = new XmlDocument();

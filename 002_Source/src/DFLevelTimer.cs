@@ -14,7 +14,7 @@ namespace Ikaroids
 
             try
             {
-                int compareValue = (int) parameters.getParameterAsDouble("compareValue");
+                double compareValue = parameters.getParameterAsDouble("compareValue");
                 double parameterValue = gameParams.levelTimer;
                 switch (comparison)
                 {

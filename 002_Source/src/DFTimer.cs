@@ -34,7 +34,7 @@ namespace Ikaroids
             try
             {
                 string timer = parameters.getParameterAsString("timer");
-                double compare = (int)parameters.getParameterAsDouble("compareValue");
+                double compare = parameters.getParameterAsDouble("compareValue");
 
                 double value = 0.0;
 

@@ -117,7 +117,7 @@ namespace Ikaroids
                 if (mass > 25)
                 {
                     particleSize = 1;
-                    for (int i = 0; i < manager.getRandom().Next(2, 3); i++)
+                    for (int i = 0; i < manager.getRandom().Next(2, 4); i++)
                     {
                         manager.spawnEntity(new EnemyAsteroid(manager, new ParameterSet("mass", mass * 0.5f)), position + new Vector2(manager.getRandom().Next(-50, 50), manager.getRandom().Next(-50, 50)));
                     }
@@ -126,7 +126,7 @@ namespace Ikaroids
                 if (mass > 50)
                 {
                     particleSize = 2;
-                    for (int i = 0; i < manager.getRandom().Next(1, 2); i++)
+                    for (int i = 0; i < manager.getRandom().Next(1, 3); i++)
                     {
                         manager.spawnEntity(new EnemyAsteroid(manager, new ParameterSet("mass", mass * 0.25f)), position + new Vector2(manager.getRandom().Next(-50, 50), manager.getRandom().Next(-50, 50)));
                     }

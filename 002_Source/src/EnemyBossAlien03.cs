@@ -215,6 +215,7 @@ namespace Ikaroids
             newSprite.setSpriteOrigin(new Vector2(newSprite.getWidth() / 2, 0));
             newSprite.setOffsetPosition(new Vector2(0, -200) * scale);
             newSprite.setOffsetRotation(rightArmRotations[2]);
+            newSprite.setShouldIgnoreInPhysicsCollisions(true);
             rightArm.Add(newSprite);
 
             newSprite = new Sprite(

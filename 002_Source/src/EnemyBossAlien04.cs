@@ -181,7 +181,8 @@ namespace Ikaroids {
                 rotation = (float)(Math.Sin(manager.parameters.levelTimer * this.armRotationFrequencies[i]) + this.armPhaseShifts[i][0]);
                 this.arms[i][0].setOffsetRotation(this.armJoint1Rotates[i] + rotation * this.armDigitMaxRotation[0]);
 
-                for (int j = 1; j < this.arms[i].Length; j++) {
+                // The last joint (the saw, or a marker) has no digit rotation: the saw spins on its own below.
+                for (int j = 1; j < this.arms[i].Length - 1; j++) {
                     rotation = (float)Math.Sin(manager.parameters.levelTimer + this.armPhaseShifts[i][j]);
                     this.arms[i][j].setOffsetRotation(rotation * this.armDigitMaxRotation[j]);
                 }
@@ -246,9 +247,11 @@ namespace Ikaroids {
                 }
             }
 
-            // Forces around the mace arm.
-            this.manager.applyLinearForce(this.position + arms[1][3].getCalculatedOffsetPosition(), 600f, 1000000f, EntityType.PlayerBullet);
-            this.manager.applyLinearForce(this.position + arms[1][3].getCalculatedOffsetPosition(), 1200f, -1000000f, EntityType.PlayerShip);
+            // Forces around the mace arm, while it stands.
+            if (this.arms[1][3].getBoundingShape() != null) {
+                this.manager.applyLinearForce(this.position + arms[1][3].getCalculatedOffsetPosition(), 600f, 1000000f, EntityType.PlayerBullet);
+                this.manager.applyLinearForce(this.position + arms[1][3].getCalculatedOffsetPosition(), 1200f, -1000000f, EntityType.PlayerShip);
+            }
         }
 
         public void destroyArm(int arm) {

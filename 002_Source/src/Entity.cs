@@ -307,6 +307,7 @@ namespace Ikaroids
                 if (this.ID.Length > 0)
                 {
                     manager.entityByID.Remove(this.ID);
+                    this.ID = "";
                 }
 
                 if (ID.Length > 0 && !manager.entityByID.ContainsKey(ID))
@@ -455,6 +456,7 @@ namespace Ikaroids
                 if (ID.Length > 0)
                 {
                     manager.entityByID.Remove(ID);
+                    ID = "";
                 }
 
                 if (desiredID.Length > 0 && !manager.entityByID.ContainsKey(desiredID))
@@ -534,7 +536,7 @@ namespace Ikaroids
         {
             if (velocity.LengthSquared() > maxVelocityLengthSquared)
             {
-                float scaleFactor = maxVelocityLengthSquared / velocity.LengthSquared();
+                float scaleFactor = (float)Math.Sqrt(maxVelocityLengthSquared / velocity.LengthSquared());
                 velocity.X *= scaleFactor;
                 velocity.Y *= scaleFactor;
             }

@@ -308,7 +308,7 @@ namespace Ikaroids
         {
             while (isRunning)
             {
-                lock (evenPhysicsLock)
+                lock (oddPhysicsLock)
                 {
                     if (processOddPhysics)
                     {

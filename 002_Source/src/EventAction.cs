@@ -11,7 +11,8 @@ namespace Ikaroids
         }
 
         public void execute() {
-            function.execute(parameters);
+            if (function != null)
+                function.execute(parameters);
         }
     }
 }

@@ -19,7 +19,8 @@ namespace Ikaroids
         // Methods //
         public Boolean evaluate()
         {
-            return function.evaluate(parameters, comparison);
+            // a function the stage names but the game lacks never holds
+            return function != null && function.evaluate(parameters, comparison);
         }
     }
 }

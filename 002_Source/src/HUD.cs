@@ -350,7 +350,8 @@ namespace Ikaroids
 			
 
 			//X
-			primaryWeaponSlot.draw(spriteBatch, playerOneSecondarySlotPosition);
+			secondaryWeaponSlot.setScale(0.6f);
+			secondaryWeaponSlot.draw(spriteBatch, playerOneSecondarySlotPosition);
 			if (player.getCurrentSecondaryWeapon().getIcon() != null)
 			{
 				player.getCurrentSecondaryWeapon().getIcon().setScale(0.6f);
@@ -400,7 +401,8 @@ namespace Ikaroids
 
 
 				//X
-				primaryWeaponSlot.draw(spriteBatch, playerTwoSecondarySlotPosition);
+				secondaryWeaponSlot.setScale(0.6f);
+				secondaryWeaponSlot.draw(spriteBatch, playerTwoSecondarySlotPosition);
 				if (player.getCurrentSecondaryWeapon().getIcon() != null)
 				{
 					player.getCurrentSecondaryWeapon().getIcon().setScale(0.6f);

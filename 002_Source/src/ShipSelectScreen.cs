@@ -163,6 +163,8 @@ namespace Ikaroids
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             avatarAnimationOne.Update(gameTime.ElapsedGameTime, true);
+            if (avatarAnimationTwo != null)
+                avatarAnimationTwo.Update(gameTime.ElapsedGameTime, true);
 
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
         }

@@ -38,7 +38,7 @@ namespace Ikaroids
             {
                 switch (manager.parameters.persistent.difficulty)
                 {
-                    case GameDifficulty.Easy: velocity *= 0.8f; life *= 1.1f; break;
+                    case GameDifficulty.Easy: velocity *= 0.8f; life *= 1.1f; behaviours[0] = new BehaviourExpires(this, life, 0.2f); break;
                     case GameDifficulty.Medium: break;
                     case GameDifficulty.Hard: velocity *= 1.15f; break;
                 }

@@ -137,7 +137,7 @@ namespace Ikaroids
 
         public void calculateSuggestedBoundingRadius() {
             // Calculates the suggested radius for a general bounding sphere to enclose the sprite.
-            suggestedBoundingRadius = (frameWidth + frameHeight) / 3.5f;
+            suggestedBoundingRadius = (frameWidth + frameHeight) / 3.5f * scale;
         }
 
         public void setFrame(int frame) {

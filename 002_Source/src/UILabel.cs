@@ -21,7 +21,14 @@ namespace Ikaroids
         public String Text
         {
             get { return text; }
-            set { text = value; }
+            set
+            {
+                // keep the hotspot: the origin stays the same share of the text's size
+                Vector2 oldSize = font.MeasureString(text);
+                text = value;
+                Vector2 newSize = font.MeasureString(text);
+                origin = new Vector2(oldSize.X > 0 ? origin.X * newSize.X / oldSize.X : 0, oldSize.Y > 0 ? origin.Y * newSize.Y / oldSize.Y : 0);
+            }
         }
 
 

@@ -44,7 +44,7 @@ namespace Ikaroids
 
             float baseFortyFiveStart = Util.Vector2ToRotation(spawnFacing);
 
-            float trueFortyFiveStart = baseFortyFiveStart - ((float)(Math.Floor((float)(weaponStatistics.bulletCount / 3)) * fanningSpread));
+            float trueFortyFiveStart = baseFortyFiveStart - ((weaponStatistics.bulletCount - 1) * 0.5f * fanningSpread);
 
             try
             {

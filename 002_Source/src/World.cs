@@ -182,6 +182,7 @@ namespace Ikaroids
             }
 
             entityManager.stopPhysicsThreads();
+            postprocessRenderTarget.Dispose();
             Content.Unload();
             GC.Collect();
 

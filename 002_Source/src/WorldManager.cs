@@ -81,6 +81,11 @@ namespace Ikaroids
             catch (Exception e)
             {
             }
+            finally
+            {
+                if (xmlReader != null) xmlReader.Close();
+                if (file != null) file.Close();
+            }
 
 
             // Place player(s)
@@ -180,8 +185,8 @@ namespace Ikaroids
                     if (prototypeNode.Name == "prototype")
                     {
                         ParameterSet parameterSet = new ParameterSet();
-                        string entityClass = prototypeNode.Attributes["class"].InnerText;
-                        string prototypeName = prototypeNode.Attributes["name"].InnerText;
+                        string entityClass = prototypeNode.Attributes["class"] != null ? prototypeNode.Attributes["class"].InnerText : null;
+                        string prototypeName = prototypeNode.Attributes["name"] != null ? prototypeNode.Attributes["name"].InnerText : null;
 
                         for (int c = 0; c < prototypeNode.ChildNodes.Count; c++)
                         {
@@ -542,12 +547,14 @@ namespace Ikaroids
 
                 for (int j = 0; j < evt.getConditionCount(); j++)
                 {
-                    evt.getCondition(j).function.checkIntegrity(evt.getCondition(j).parameters);
+                    if (evt.getCondition(j).function != null)
+                        evt.getCondition(j).function.checkIntegrity(evt.getCondition(j).parameters);
                 }
 
                 for (int j = 0; j < evt.getActionCount(); j++)
                 {
-                    evt.getAction(j).function.checkIntegrity(evt.getAction(j).parameters);
+                    if (evt.getAction(j).function != null)
+                        evt.getAction(j).function.checkIntegrity(evt.getAction(j).parameters);
                 }
             }
         }

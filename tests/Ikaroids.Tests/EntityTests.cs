@@ -122,6 +122,129 @@ namespace Ikaroids
         }
 
         [Fact]
+        public void thePioneersFanningShotFansEvenlyAboutItsAim()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(3);
+                EntityManager manager = world.getEntityManager();
+                BasePlayerShip ship = manager.getPlayerShip(0);
+                Assert.IsType<WeaponFanningShot>(ship.getCurrentPrimaryWeapon());
+                ship.getCurrentPrimaryWeapon().setWeaponLevel(20);
+                update(world, 20, aimingRight());
+                Entity[] bullets = manager.spawnList.Concat(manager.entityList).Where(e => e.getEntityType() == EntityType.PlayerBullet).ToArray();
+                Assert.NotEmpty(bullets);
+                Assert.Equal(0, bullets.Length % 5);
+                Assert.Equal(0, bullets.Sum(b => b.getVelocity().Y), 1);
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void anEntityPastItsTopSpeedIsSlowedToItWhateverItsSpeed()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                Entity enemy = world.getEntityManager().getFactory().createEntityWithClassName("EnemySimple", null);
+                enemy.setVelocity(new Vector2(30000, 0));
+                enemy.fixVelocity();
+                float topSpeed = enemy.getVelocity().Length();
+                enemy.setVelocity(new Vector2(0, 60000));
+                enemy.fixVelocity();
+                Assert.Equal(topSpeed, enemy.getVelocity().Length(), 1);
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void asteroidsCollideAtTheirDrawnSizeAndBreakIntoTwoOrThreePieces()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityManager manager = world.getEntityManager();
+                Entity large = manager.getFactory().createEntityWithClassName("EnemyAsteroid", null);
+                Sprite sprite = large.getSpriteAt(0);
+                Assert.Equal((sprite.getWidth() + sprite.getHeight()) / 3.5f * sprite.getScale(), large.getBoundingRadius(), 3);
+
+                System.Collections.Generic.HashSet<int> pieces = new System.Collections.Generic.HashSet<int>();
+                for (int i = 0; i < 30; i++)
+                {
+                    int before = manager.spawnList.OfType<EnemyAsteroid>().Count();
+                    manager.getFactory().createEntityWithClassName("EnemyAsteroid", new ParameterSet("mass", 40f)).destroy(DamageType.Basic);
+                    pieces.Add(manager.spawnList.OfType<EnemyAsteroid>().Count() - before);
+                }
+                Assert.Equal(new[] { 2, 3 }, pieces.OrderBy(n => n));
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void enemyBulletsLiveLongerOnEasy()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityManager manager = world.getEntityManager();
+                manager.parameters.persistent.difficulty = GameDifficulty.Easy;
+                SimpleBullet bullet = new SimpleBullet(manager, false, f.game.Content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/bullets/simple"), Vector2.UnitX, 800, 2, 10);
+                Assert.Equal(2.2, ((BehaviourExpires)bullet.getBehaviourAt(0)).getRemainingLife(), 3);
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void anIDGivenUpIsNoLongerTheEntitysSoItsEndLeavesTheNextHolderFindable()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityManager manager = world.getEntityManager();
+                Entity first = manager.getFactory().createEntityWithClassName("EnemySimple", null);
+                first.setID("guard");
+                manager.spawnEntity(first, new Vector2(1500, 300));
+                update(world, 2);
+                first.setID("");
+                Assert.Equal("", first.getID());
+
+                Entity second = manager.getFactory().createEntityWithClassName("EnemySimple", null);
+                second.setID("guard");
+                manager.spawnEntity(second, new Vector2(1500, 900));
+                update(world, 2);
+                first.shouldGarbage();
+                update(world, 2);
+                Assert.Same(second, manager.entityByID["guard"]);
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
+        public void theFourArmedBossSpinsItsSawAndPullsNoMoreOnceItsMaceIsGone()
+        {
+            f.run(() =>
+            {
+                World world = newWorld(1);
+                EntityManager manager = world.getEntityManager();
+                EnemyBossAlien04 boss = (EnemyBossAlien04)manager.getFactory().createEntityWithClassName("EnemyBossAlien04", null);
+                manager.spawnEntity(boss, new Vector2(1000, 800));
+                BasePlayerShip ship = manager.getPlayerShip(0);
+                ship.setInvulnerable(true);
+                update(world, 60);
+                // the saw is the last joint of the last arm: head, then four arms of five joints
+                Assert.True(boss.getSpriteAt(20).getOffsetRotation() > 3);
+
+                boss.destroyArm(1);
+                Vector2 mace = boss.getPosition() + boss.getSpriteAt(9).getCalculatedOffsetPosition();
+                ship.setPosition(mace + Vector2.Normalize(mace - boss.getPosition()) * 700);
+                ship.setVelocity(Vector2.Zero);
+                update(world, 1);
+                Assert.Equal(Vector2.Zero, ship.getVelocity());
+                world.UnloadContent();
+            });
+        }
+
+        [Fact]
         public void pickupsFlownIntoGiveTheirBonuses()
         {
             f.run(() =>
@@ -248,16 +371,18 @@ namespace Ikaroids
         }
 
         [Fact]
-        public void unloadingAStagesWorldStopsItsPhysicsThreads()
+        public void unloadingAStagesWorldStopsItsPhysicsThreadsAndFreesItsRenderTarget()
         {
             f.run(() =>
             {
                 World world = newWorld(1);
+                Microsoft.Xna.Framework.Graphics.RenderTarget2D target = (Microsoft.Xna.Framework.Graphics.RenderTarget2D)typeof(World).GetField("postprocessRenderTarget", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world);
                 Thread[] threads = new[] { "evenPhysicsThread", "oddPhysicsThread" }.Select(name =>
                     (Thread)typeof(EntityManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world.getEntityManager())).ToArray();
                 Assert.All(threads, t => Assert.True(t.IsAlive));
                 world.UnloadContent();
                 Assert.All(threads, t => Assert.True(t.Join(2000)));
+                Assert.True(target.IsDisposed);
             });
         }
     }

@@ -55,7 +55,37 @@ namespace Ikaroids
         }
 
         [Fact]
-        public void aCampaignWhoseXmlCannotBeReadIsLeftOutOfTheList()
+        public void aStagesOddNodesAreSkippedWhileItsTimersScriptsAndVoicelessMessagesRun()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ikaroids-odd-stage.xml");
+            File.WriteAllText(file, "<stage><prototypes><prototype name=\"nameless\" /><prototype class=\"EnemySimple\" name=\"simple\" /></prototypes>"
+                + "<events><event><condition function=\"DFNoSuchThing\" /><action function=\"AFSetCounter\"><counter>c</counter><value>1</value></action></event>"
+                + "<event><action function=\"AFNoSuchThing\" /></event></events></stage>");
+            f.run(() =>
+            {
+                GameParameters rules = f.newRules(GameType.Campaign, 1);
+                rules.resetParametersBeforeLevel();
+                rules.playerParameters[0].ship = new ShipManager(f.game).ships[0];
+                World world = WorldManager.loadWorld(f.game, rules, file);
+                Assert.True(world.getEntityManager().getPrototypeList().containsPrototype("simple"));
+                Assert.Equal(2, world.getEventManager().GetEventCount());
+                Assert.False(world.getEventManager().GetEvent(0).getCondition(0).evaluate());
+                world.getEventManager().GetEvent(1).getAction(0).execute();
+
+                rules.timers["boss"] = 2.3;
+                Assert.False(WorldManager.createDataFunctionWithName(world, rules, "DFTimer").evaluate(new ParameterSet("timer", "boss", "compareValue", "2.5"), ComparisonType.MoreThan));
+
+                HUD hud = new HUD(world.getEntityManager(), f.game.screenManager);
+                world.setHudReference(hud);
+                WorldManager.createActionFunctionWithName(world, rules, "AFSpeak").execute(new ParameterSet("message", "Hello", "from", "Base", "avatar", "", "audio", "nosuchvoice"));
+                Assert.Equal(1, hud.getMessageQueueSize());
+                world.UnloadContent();
+            });
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void aCampaignWhoseXmlCannotBeReadIsLeftOutOfTheListAndOneWithoutSurvivalStagesHasNone()
         {
             string folder = Path.Combine(StorageContainer.TitleLocation, "campaigns", "broken");
             Directory.CreateDirectory(folder);
@@ -64,6 +94,10 @@ namespace Ikaroids
             {
                 Assert.Null(CampaignManager.loadCampaignFromFolder("broken"));
                 Assert.Single(CampaignManager.getCampaignList());
+                File.WriteAllText(Path.Combine(folder, "campaign.xml"), "<campaign title=\"Short\"><chapters><chapter><planet><stage id=\"a\" file=\"a.xml\" /></planet></chapter></chapters></campaign>");
+                CampaignInfo campaign = CampaignManager.loadCampaignFromFolder("broken");
+                Assert.True(campaign.hasCampaignStages);
+                Assert.False(campaign.hasSurvivalStages);
             }
             finally
             {
