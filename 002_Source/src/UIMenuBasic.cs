@@ -80,6 +80,7 @@ namespace Ikaroids
         {
             if (inputFromAnyPad == true)
             {
+                //wrap around as the selection moves, before anything is selected
                 if(input.MenuDown)
                 {
                     currentSelection = (currentSelection + 1) % menuItems.Count;
@@ -123,16 +124,6 @@ namespace Ikaroids
                 {
                     FocusPrevious();
                 }
-            }
-
-            //wrap around
-            if (currentSelection >= menuItems.Count)
-            {
-                currentSelection = 0;
-            }
-            if (currentSelection < 0)
-            {
-                currentSelection = menuItems.Count - 1;
             }
 
             //update text colour
