@@ -113,7 +113,7 @@ namespace Ikaroids
             {
                 GameParameters rules = f.newRules(GameType.Survival, 2);
                 f.show(new PlayerTwoStartScreen(rules));
-                f.top<PlayerTwoStartScreen>().HandleInput(padTwoStart());
+                f.top<PlayerTwoStartScreen>().HandleInput(padTwo(Buttons.Start));
                 Assert.True(rules.playerParameters[1].enteredGame);
 
                 f.top<SurvivalStageSelectScreen>().HandleInput(GameFixture.press(Buttons.A));
@@ -141,7 +141,7 @@ namespace Ikaroids
                 MainMenuScreen menu = f.top<MainMenuScreen>();
                 menu.HandleInput(GameFixture.press(Buttons.DPadDown));
                 menu.HandleInput(GameFixture.press(Buttons.A));
-                f.top<PlayerTwoStartScreen>().HandleInput(padTwoStart());
+                f.top<PlayerTwoStartScreen>().HandleInput(padTwo(Buttons.Start));
                 f.top<SaveSlotScreen>();
                 Assert.Equal(2, rules.persistent.players);
                 Assert.Equal(PlayerIndex.Two, rules.playerParameters[1].controller);
@@ -244,18 +244,12 @@ namespace Ikaroids
                 menu.limitToPlayerIndex(PlayerIndex.Two);
                 options.HandleInput(GameFixture.press(Buttons.DPadDown));
                 Assert.Equal(0, menu.SelectedIndex);
-                InputState padTwoDown = new InputState();
-                padTwoDown.CurrentGamePadStates[1] = GameFixture.press(Buttons.DPadDown).CurrentGamePadStates[0];
-                options.HandleInput(padTwoDown);
+                options.HandleInput(padTwo(Buttons.DPadDown));
                 Assert.Equal(1, menu.SelectedIndex);
 
-                InputState padTwoUp = new InputState();
-                padTwoUp.CurrentGamePadStates[1] = GameFixture.press(Buttons.DPadUp).CurrentGamePadStates[0];
-                options.HandleInput(padTwoUp);
-                options.HandleInput(padTwoUp);
-                InputState padTwoDownAndA = new InputState();
-                padTwoDownAndA.CurrentGamePadStates[1] = GameFixture.press(Buttons.DPadDown, Buttons.A).CurrentGamePadStates[0];
-                options.HandleInput(padTwoDownAndA);
+                options.HandleInput(padTwo(Buttons.DPadUp));
+                options.HandleInput(padTwo(Buttons.DPadUp));
+                options.HandleInput(padTwo(Buttons.DPadDown, Buttons.A));
                 Assert.Equal(0, menu.SelectedIndex);
             });
         }
@@ -273,12 +267,12 @@ namespace Ikaroids
         }
 
         /// <summary>
-        /// Input in which pad two has just pressed Start.
+        /// Input in which pad two has just pressed these buttons.
         /// </summary>
-        static InputState padTwoStart()
+        static InputState padTwo(params Buttons[] buttons)
         {
             InputState input = new InputState();
-            input.CurrentGamePadStates[1] = GameFixture.press(Buttons.Start).CurrentGamePadStates[0];
+            input.CurrentGamePadStates[1] = GameFixture.press(buttons).CurrentGamePadStates[0];
             return input;
         }
 
